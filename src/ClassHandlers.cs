@@ -1,0 +1,109 @@
+using System;
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Windows.Automation.Peers;
+using System.Windows.Automation;
+using System.Windows.Interop;
+using System.Windows.Annotations;
+using System.Windows.Input.StylusPlugIns;
+using System.Net.Sockets;
+using System.Security.AccessControl;
+using System.Security.Principal;
+
+namespace Dornezo.Windows {
+	/// <summary>
+	/// Class Handlers.
+	/// </summary>
+	internal struct ClassHandlers {
+		/// <summary>
+		/// The routed event.
+		/// </summary>
+		internal RoutedEvent RoutedEvent;
+
+		/// <summary>
+		/// The handlers.
+		/// </summary>
+		internal RoutedEventHandlerInfoList Handlers;
+
+		/// <summary>
+		/// true indicates presence of at least one self-handler.
+		/// </summary>
+		internal bool HasSelfHandlers;
+
+		// *** Operators ***
+
+		/// <summary>
+		/// Operator ==.
+		/// </summary>
+		/// <param name="classHandlers1">
+		/// The class handlers 1.
+		/// </param>
+		/// <param name="classHandlers2">
+		/// The class handlers 2.
+		/// </param>
+		/// <returns>
+		/// The ==.
+		/// </returns>
+		public static bool operator ==(ClassHandlers classHandlers1, ClassHandlers classHandlers2) {
+			return classHandlers1.Equals(classHandlers2);
+		}
+
+		/// <summary>
+		/// Operator !=.
+		/// </summary>
+		/// <param name="classHandlers1">
+		/// The class handlers 1.
+		/// </param>
+		/// <param name="classHandlers2">
+		/// The class handlers 2.
+		/// </param>
+		/// <returns>
+		/// The !=.
+		/// </returns>
+		public static bool operator !=(ClassHandlers classHandlers1, ClassHandlers classHandlers2) {
+			return !classHandlers1.Equals(classHandlers2);
+		}
+
+		// *** Public APIs ***
+
+		/// <summary>
+		/// Equals.
+		/// </summary>
+		/// <param name="o">
+		/// The obj.
+		/// </param>
+		/// <returns>
+		/// The equals.
+		/// </returns>
+		public override bool Equals(object o) {
+			return this.Equals((ClassHandlers)o);
+		}
+
+		/// <summary>
+		/// Equals.
+		/// </summary>
+		/// <param name="classHandlers">
+		/// The class handlers.
+		/// </param>
+		/// <returns>
+		/// The equals.
+		/// </returns>
+		public bool Equals(ClassHandlers classHandlers) {
+			return classHandlers.RoutedEvent == this.RoutedEvent && classHandlers.Handlers == this.Handlers;
+		}
+
+		/// <summary>
+		/// Gets hash code.
+		/// </summary>
+		/// <returns>
+		/// The hash code.
+		/// </returns>
+		public override int GetHashCode() {
+			return base.GetHashCode();
+		}
+	}
+}

@@ -1,0 +1,32 @@
+/*
+ * Gives easing curves a bindable EasingMode dependency property that subclasses read inside their
+ * Ease method.
+ */
+using System.Windows;
+
+namespace Dornezo.Windows.Controls.Animation
+{
+    public abstract class EasingFunctionBase : DependencyObject
+    {
+        public EasingMode EasingMode
+        {
+            get
+            {
+                return (EasingMode)GetValue(EasingModeProperty);
+            }
+            set
+            {
+                SetValue(EasingModeProperty, value);
+            }
+        }
+
+        /// <summary>
+        /// With null metadata, WPF defaults the property to the enum's zero value.
+        /// </summary>
+        public static readonly DependencyProperty EasingModeProperty = DependencyProperty.Register("EasingMode", typeof(EasingMode), typeof(EasingFunctionBase), (PropertyMetadata)null);
+
+        protected EasingFunctionBase()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Dornezo.Windows.Controls.TransitionEffects
+{
+    public enum RotationDirection
+    {
+        Left,
+        Top,
+        Right,
+        Bottom
+    }
+}

@@ -1,0 +1,171 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Dornezo.Windows.Media.Media3D
+{
+    public sealed class MaterialCollection :
+        Freezable,
+        IList<Material>,
+        IList
+    {
+        private readonly List<Material> transformations;
+        public MaterialCollection()
+        {
+            transformations = new List<Material>();
+        }
+        public MaterialCollection(int capacity)
+        {
+            transformations = new List<Material>(capacity);
+        }
+        public MaterialCollection(IEnumerable<Material> collection)
+        {
+            transformations = new List<Material>(collection);
+        }
+        public int Count
+        {
+            get { return (transformations.Count); }
+        }
+        public bool IsFixedSize
+        {
+            get { return (false); }
+        }
+        bool ICollection<Material>.IsReadOnly
+        {
+            get { return (false); }
+        }
+        bool IList.IsReadOnly
+        {
+            get { return (false); }
+        }
+        public bool IsSynchronized
+        {
+            get { return (false); }
+        }
+        public object SyncRoot
+        {
+            get { return (transformations); }
+        }
+        public Material this[int index]
+        {
+            get { return (transformations[index]); }
+            set 
+            { 
+                transformations[index] = value;
+                OnChanged();
+            }
+        }
+        object IList.this[int index]
+        {
+            get { return (transformations[index]); }
+            set
+            {
+                Material material = value as Material;
+                if (material != null)
+                {
+                    this[index] = material;
+                }
+            }
+        }
+        public void Add(Material item)
+        {
+            transformations.Add(item);
+            OnChanged();
+        }
+        public int Add(object value)
+        {
+            int index = -1;
+            Material material = value as Material;
+            if (material != null)
+            {
+                Add(material);
+                index = transformations.Count - 1;
+            }
+            return (index);
+        }
+        public void Clear()
+        {
+            transformations.Clear();
+            OnChanged();
+        }
+        public bool Contains(Material item)
+        {
+            return (transformations.Contains(item));
+        }
+        public bool Contains(object value)
+        {
+            bool contains = false;
+            Material material = value as Material;
+            if (material != null)
+            {
+                contains = Contains(material);
+            }
+            return (contains);
+        }
+        public void CopyTo(Material[] array, int arrayIndex)
+        {
+            transformations.CopyTo(array, arrayIndex);
+        }
+        public void CopyTo(System.Array array, int index)
+        {
+            Material[] materialArray = array as Material[];
+            CopyTo(materialArray, index);
+        }
+        public IEnumerator<Material> GetEnumerator()
+        {
+            return (transformations.GetEnumerator());
+        }
+        public int IndexOf(Material item)
+        {
+            return (transformations.IndexOf(item));
+        }
+        public int IndexOf(object value)
+        {
+            int index = -1;
+            Material material = value as Material;
+            if (material != null)
+            {
+                index = IndexOf(material);
+            }
+            return (index);
+        }
+        public void Insert(int index, Material item)
+        {
+            transformations.Insert(index, item);
+            OnChanged();
+        }
+        public void Insert(int index, object value)
+        {
+            Material material = value as Material;
+            if (material != null)
+            {
+                Insert(index, material);
+            }
+        }
+        public bool Remove(Material item)
+        {
+            bool removed = transformations.Remove(item);
+            if (removed)
+            {
+                OnChanged();
+            }
+            return (removed);
+        }
+        public void Remove(object value)
+        {
+            Material material = value as Material;
+            if (material != null)
+            {
+                Remove(material);
+            }
+        }
+        public void RemoveAt(int index)
+        {
+            transformations.RemoveAt(index);
+            OnChanged();
+        }
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return ((transformations as IEnumerable).GetEnumerator());
+        }
+    }
+}

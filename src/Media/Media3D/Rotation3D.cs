@@ -1,0 +1,9 @@
+using System.Windows;
+
+namespace Dornezo.Windows.Media.Media3D
+{
+    public abstract class Rotation3D : Freezable
+    {
+        internal abstract Matrix3D GetMatrix(Point3D center);
+    }
+}
