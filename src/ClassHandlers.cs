@@ -80,7 +80,7 @@ namespace Dornezo.Windows {
 		/// The equals.
 		/// </returns>
 		public override bool Equals(object o) {
-			return this.Equals((ClassHandlers)o);
+			return o is ClassHandlers && this.Equals((ClassHandlers)o);
 		}
 
 		/// <summary>

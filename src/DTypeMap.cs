@@ -2,7 +2,7 @@
  * Maps each DependencyObjectType to an object. Types whose Id is below the constructor's count
  * live in a flat array indexed by Id. All other types go to a dictionary that is created on the
  * first such write. Every write also records the type in ActiveDTypes. Clear empties the array and
- * the dictionary, and resets the recorded ActiveDTypes slots to default.
+ * the dictionary, and resets the recorded ActiveDTypes slots to default and their count to zero.
  */
 using System.Collections.Generic;
  
@@ -60,7 +60,7 @@ namespace Dornezo.Windows
                     overflow[dependencyType] = value;
                 }
                 // This runs for both storage paths, and also when the value written is null.
-                ActiveDTypes.Add(dependencyType);
+                ie.Add(dependencyType);
             }
         }
  
@@ -74,6 +74,7 @@ namespace Dornezo.Windows
             {
                 ActiveDTypes.List[i] = default(DependencyObjectType);
             }
+            ie.Count = 0;
             if (overflow != null)
             {
                 overflow.Clear();                            

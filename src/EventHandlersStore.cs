@@ -30,8 +30,8 @@ namespace Dornezo.Windows
         {
             get
             {
-                // A key whose only handler was removed still exists with a null list, and that
-                // null is returned as it is.
+                // A key whose only handler was removed is dropped, so it yields null like one
+                // that was never added.
                 if( this.entries.ContainsKey(key.GlobalIndex))
                 {
                     return this.entries[key.GlobalIndex];
@@ -46,8 +46,8 @@ namespace Dornezo.Windows
             EventManager.CheckParameters(routedEvent, handler);
             RoutedEventHandlerInfo rehi = new RoutedEventHandlerInfo( handler, handledEventsToo );
             List<RoutedEventHandlerInfo> list = this[routedEvent];
-            // A null list means either the event was never seen or its single handler was removed;
-            // in both cases a fresh list replaces the slot.
+            // A null list means the event has no handlers (never added, or all removed); a fresh
+            // list fills the slot.
             if( list == null )
             {
                 this.entries[routedEvent.GlobalIndex] =
@@ -69,7 +69,7 @@ namespace Dornezo.Windows
                 {
                     if(list[0].Handler == handler)
                     {
-                        entries[routedEvent.GlobalIndex] = null;
+                        entries.Remove(routedEvent.GlobalIndex);
                     }
                     
                     return;

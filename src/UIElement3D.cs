@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows
 {
@@ -62,8 +63,8 @@ namespace Dornezo.Windows
         /// </summary>
         internal override void RunLightingStage(List<Media.Media3D.Light> lights,
             List<Media.Media3D.TrianglePrimitive> bspBuffer, bool transformLight,
-            Media.Media3D.Matrix3D cameraTransform,
-        Media.Media3D.Matrix3D externalTransformMatrix3D)
+            Matrix3D cameraTransform,
+        Matrix3D externalTransformMatrix3D)
         {
 
             if (Visibility != Visibility.Visible) return;
@@ -104,8 +105,8 @@ namespace Dornezo.Windows
             }
 
             List<Media.Media3D.Light> childLights = GetLights(lights);
-            Media.Media3D.Matrix3D currentExternalMatrix = Transform == null ? Media.Media3D.Matrix3D.Identity : Transform.Value;
-            Media.Media3D.Matrix3D newExternalMatrix = currentExternalMatrix * externalTransformMatrix3D;
+            Matrix3D currentExternalMatrix = Transform == null ? Matrix3D.Identity : Transform.Value;
+            Matrix3D newExternalMatrix = currentExternalMatrix * externalTransformMatrix3D;
 
             int count = lights.Count;
             for (int i = count; i < childLights.Count; i++)
@@ -124,8 +125,8 @@ namespace Dornezo.Windows
         /// <param name="ndcToScreenTransform">Screen into Normalized Device Coordinates.</param>
         /// <param name="forceVertexStage">Force the vertex transform.</param>
         /// <param name="rebuildBSP">Rebuild the BSP buffer.</param>
-        internal override void RunVertexStage(Media.Media3D.Matrix3D cameraTransform,
-            Media.Media3D.Matrix3D externalTransform, Media.Media3D.Matrix3D ndcToScreenTransform,
+        internal override void RunVertexStage(Matrix3D cameraTransform,
+            Matrix3D externalTransform, Matrix3D ndcToScreenTransform,
             bool forceVertexStage, bool rebuildBSP)
         {
             if (Visibility != Visibility.Visible) return;
@@ -133,8 +134,8 @@ namespace Dornezo.Windows
 
             OnUpdateModel();
 
-            Media.Media3D.Matrix3D currentExternalMatrix = Transform == null ? Media.Media3D.Matrix3D.Identity : Transform.Value;
-            Media.Media3D.Matrix3D newExternalMatrix = currentExternalMatrix * externalTransform;
+            Matrix3D currentExternalMatrix = Transform == null ? Matrix3D.Identity : Transform.Value;
+            Matrix3D newExternalMatrix = currentExternalMatrix * externalTransform;
 
             forceVertexStage = forceVertexStage || ForceRunVertexStage;
             if (Visual3DModel != null && Visibility == Visibility.Visible)

@@ -37,7 +37,7 @@ namespace Dornezo.Windows.Controls
                         typeMetadata: new PropertyMetadata(TimeSpan.FromSeconds(RadAnimation.GetDurationSecondsForLength(500))));
 
         private static readonly DependencyPropertyKey IsTransitionIdlePropertyKey
-                = DependencyPropertyExtensions.RegisterReadOnly(
+                = DependencyProperty.RegisterReadOnly(
                         "IsTransitionIdle",
                         typeof(bool),
                         typeof(PacTransitionControl),
@@ -154,17 +154,17 @@ namespace Dornezo.Windows.Controls
         /// </summary>
         protected virtual void OnContentPresenterTransitionStatusChanged(TransitionStatusChangedEventArgs e)
         {
+            switch (e.Status)
+            {
+                case TransitionStatus.Started:
+                    this.IsTransitionIdle = false;
+                    break;
+                case TransitionStatus.Completed:
+                    this.IsTransitionIdle = true;
+                    break;
+            }
             if (this.TransitionStatusChanged != null)
             {
-                switch (e.Status)
-                {
-                    case TransitionStatus.Started:
-                        this.IsTransitionIdle = false;
-                        break;
-                    case TransitionStatus.Completed:
-                        this.IsTransitionIdle = true;
-                        break;
-                }
                 this.TransitionStatusChanged(this, e);
             }
         }

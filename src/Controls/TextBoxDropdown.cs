@@ -19,7 +19,7 @@ namespace Dornezo.Windows.Controls
         /// The field is named TapEvent, but it registers under the name "PopupClosed", and the
         /// PopupClosed CLR event below wraps it.
         /// </summary>
-        public static readonly RoutedEvent TapEvent = EventManager.RegisterRoutedEvent("PopupClosed",
+        public static readonly System.Windows.RoutedEvent TapEvent = System.Windows.EventManager.RegisterRoutedEvent("PopupClosed",
             RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(TextBoxDropdown));
 
         public event RoutedEventHandler PopupClosed

@@ -2,11 +2,21 @@
  * Eases progress along a quarter-circle arc, in the direction EasingMode picks.
  */
 using System;
+using System.Windows.Media.Animation;
 
 namespace Dornezo.Windows.Controls.Animation
 {
     public class CircleEase : EasingFunctionBase, System.Windows.Media.Animation.IEasingFunction
     {
+        /// <summary>
+        /// Freezable cloning (a storyboard clones its timelines before freezing them) calls this, so
+        /// clones stay CircleEase instances.
+        /// </summary>
+        protected override System.Windows.Freezable CreateInstanceCore()
+        {
+            return new CircleEase();
+        }
+
         public double Ease(double normalizedTime)
         {
             if (EasingMode == EasingMode.EaseIn)

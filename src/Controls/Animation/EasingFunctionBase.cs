@@ -1,12 +1,13 @@
 /*
  * Gives easing curves a bindable EasingMode dependency property that subclasses read inside their
- * Ease method.
+ * Ease method. It is a Freezable, so a storyboard holding a curve can still be frozen and begun.
  */
 using System.Windows;
+using System.Windows.Media.Animation;
 
 namespace Dornezo.Windows.Controls.Animation
 {
-    public abstract class EasingFunctionBase : DependencyObject
+    public abstract class EasingFunctionBase : Freezable
     {
         public EasingMode EasingMode
         {

@@ -1,8 +1,8 @@
 /*
  * Drives a transition by animating its Progress dependency property from 0 to 1 over the context's
  * duration and passing every change to the abstract OnProgressChanged, where derived classes draw
- * the effect. A new storyboard is built each time the animation starts and is removed when the
- * base class reports completion.
+ * the effect. A new storyboard is built each time the animation starts; its completion is reported
+ * to the base class, which then has it removed.
  */
 using System.Windows;
 using System.Windows.Media.Animation;
@@ -63,6 +63,7 @@ namespace Dornezo.Windows.Controls.TransitionControl
             storyboard.Children.Add(animation);
             Storyboard.SetTarget(animation, this);
             Storyboard.SetTargetProperty(animation, new PropertyPath(ProgressProperty));
+            storyboard.Completed += (sender, e) => NotifyAnimationCompleted();
             storyboard.Begin();
             
             // Gives derived classes a starting call even when Progress already holds 0, since the
@@ -76,8 +77,10 @@ namespace Dornezo.Windows.Controls.TransitionControl
         protected override void AnimationCompletedOverride()
         {
             // Removing the storyboard drops its animated value, so Progress falls back to its
-            // non-animated value. This runs only once, because the base class calls it solely on
-            // the step from Playing to Complete.
+            // non-animated value: setting that to 1 first keeps the end state (the new content
+            // shown), also when the transition is cut short. This runs only once, because the base
+            // class calls it solely on the step from Playing to Complete.
+            Progress = 1.0;
             storyboard.Remove();
             storyboard = null;
         }

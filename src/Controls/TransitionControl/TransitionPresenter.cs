@@ -74,9 +74,9 @@ namespace Dornezo.Windows.Controls.TransitionControl
 			TransitionPresenter.TargetElementProperty = DependencyProperty.Register("TargetElement", typeof(FrameworkElement), typeof(TransitionPresenter), null);
 			// The keys stay private, so OldVisualBrush, OldVisualWidth and OldVisualHeight can be
 			// written only through the protected setters.
-			TransitionPresenter.OldVisualBrushPropertyKey = DependencyPropertyExtensions.RegisterReadOnly("OldVisualBrush", typeof(Brush), typeof(TransitionPresenter), null);
-			TransitionPresenter.OldVisualWidthPropertyKey = DependencyPropertyExtensions.RegisterReadOnly("OldVisualWidth", typeof(double), typeof(TransitionPresenter), null);
-			TransitionPresenter.OldVisualHeightPropertyKey = DependencyPropertyExtensions.RegisterReadOnly("OldVisualHeight", typeof(double), typeof(TransitionPresenter), null);
+			TransitionPresenter.OldVisualBrushPropertyKey = DependencyProperty.RegisterReadOnly("OldVisualBrush", typeof(Brush), typeof(TransitionPresenter), null);
+			TransitionPresenter.OldVisualWidthPropertyKey = DependencyProperty.RegisterReadOnly("OldVisualWidth", typeof(double), typeof(TransitionPresenter), null);
+			TransitionPresenter.OldVisualHeightPropertyKey = DependencyProperty.RegisterReadOnly("OldVisualHeight", typeof(double), typeof(TransitionPresenter), null);
 			TransitionPresenter.OldVisualBrushProperty = TransitionPresenter.OldVisualBrushPropertyKey.DependencyProperty;
 			TransitionPresenter.OldVisualWidthProperty = TransitionPresenter.OldVisualWidthPropertyKey.DependencyProperty;
 			TransitionPresenter.OldVisualHeightProperty = TransitionPresenter.OldVisualHeightPropertyKey.DependencyProperty;

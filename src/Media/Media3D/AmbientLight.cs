@@ -1,6 +1,7 @@
 using System.Windows;
 
 using Dornezo.Windows.Media;
+using System.Windows.Media.Media3D;
 
 
 namespace Dornezo.Windows.Media.Media3D

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {
@@ -93,6 +94,7 @@ namespace Dornezo.Windows.Media.Media3D
         private void TransformChanged(object sender, EventArgs e)
         {
             CalculateMatrix();
+            OnChanged();
         }
     }
 }

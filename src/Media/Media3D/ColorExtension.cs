@@ -5,7 +5,7 @@ namespace Dornezo.Windows.Media.Media3D
 {
     static class ColorExtension
     {
-        public static Color Add(Color color1, Color color2)
+        public static Color Add(this Color color1, Color color2)
         {
             return Color.FromArgb(
                 AddComponent(color1.A, color2.A),
@@ -15,7 +15,7 @@ namespace Dornezo.Windows.Media.Media3D
                 );
         }
 
-        public static Color MultiplyLight(Color main, Color secondary, double scale)
+        public static Color MultiplyLight(this Color main, Color secondary, double scale)
         {
             double z = scale / 255.0;
 

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Markup;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {
@@ -89,8 +90,8 @@ namespace Dornezo.Windows.Media.Media3D
         /// <param name="externalTransformMatrix3D">External transformation.</param>
         internal override void RunLightingStage(List<Light> lights,
             List<Media3D.TrianglePrimitive> bspBuffer, bool transformLight,
-            Media3D.Matrix3D cameraTransform,
-            Media3D.Matrix3D externalTransformMatrix3D)
+            Matrix3D cameraTransform,
+            Matrix3D externalTransformMatrix3D)
         {
             if (Visibility != System.Windows.Visibility.Visible) return;
             List<Light> childLights = GetLights(lights);
@@ -117,13 +118,13 @@ namespace Dornezo.Windows.Media.Media3D
         /// <param name="ndcToScreenTransform">Screen into Normalized Device Coordinates.</param>
         /// <param name="forceVertexStage">Force the vertex transform.</param>
         /// <param name="rebuildBSP">Rebuild the BSP buffer.</param>
-        internal override void RunVertexStage(Media3D.Matrix3D cameraTransform,
-            Media3D.Matrix3D externalTransform, Media3D.Matrix3D ndcToScreenTransform,
+        internal override void RunVertexStage(Matrix3D cameraTransform,
+            Matrix3D externalTransform, Matrix3D ndcToScreenTransform,
             bool forceVertexStage, bool rebuildBSP)
         {
             if (Visibility != System.Windows.Visibility.Visible) return;
-            Media3D.Matrix3D currentExternalMatrix = Transform == null ? Media3D.Matrix3D.Identity : Transform.Value;
-            Media3D.Matrix3D newExternalMatrix = currentExternalMatrix * externalTransform;
+            Matrix3D currentExternalMatrix = Transform == null ? Matrix3D.Identity : Transform.Value;
+            Matrix3D newExternalMatrix = currentExternalMatrix * externalTransform;
             forceVertexStage = forceVertexStage || ForceRunVertexStage;
             foreach (Visual3D item in Children)
             {
@@ -134,6 +135,22 @@ namespace Dornezo.Windows.Media.Media3D
         protected override Visual3D GetVisual3DChild(int index)
         {
             return children[index];
+        }
+
+        /// <summary>
+        /// Finds the object with the given name among the child objects and then among the Children, recursively.
+        /// </summary>
+        /// <param name="name">Name of the object.</param>
+        /// <returns>The object with the given name, or null if there is none.</returns>
+        public override object FindName(string name)
+        {
+            object target = base.FindName(name);
+            foreach (Visual3D child in children)
+            {
+                if (target != null) break;
+                target = child.Name == name ? child : child.FindName(name);
+            }
+            return target;
         }
 
         #endregion

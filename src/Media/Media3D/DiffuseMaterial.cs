@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using System.Collections.Generic;
+using System.Windows.Media.Media3D;
 namespace Dornezo.Windows.Media.Media3D
 {
     /// <summary>
@@ -168,8 +169,6 @@ namespace Dornezo.Windows.Media.Media3D
                 Color baseColor = solidBrush.Color;
 
 
-                resultColor.A = baseColor.A;
-
                 foreach (Light light in lights)
                 {
                     if (light is DirectionalLight)
@@ -185,6 +184,8 @@ namespace Dornezo.Windows.Media.Media3D
                         resultColor = resultColor.Add(baseColor.MultiplyLight(light.Color, 1.0));
                     }
                 }
+
+                resultColor.A = baseColor.A;
             }
 
             solidBrush = new SolidColorBrush(resultColor);
@@ -226,7 +227,7 @@ namespace Dornezo.Windows.Media.Media3D
                         Point3D vertex2 = new Point3D(UV2.X * Width * z2, UV2.Y * Height * z2, 1.0);
 
 
-                        Media.Media3D.Matrix3D Shear = new Media.Media3D.Matrix3D(
+                        Matrix3D Shear = new Matrix3D(
                             vertex2.X - vertex0.X,
                             vertex2.Y - vertex0.Y,
                             0,
@@ -265,13 +266,13 @@ namespace Dornezo.Windows.Media.Media3D
                         double Dy2_m = Dy1 - Dy0_m - MinY;
 
 
-                        Media.Media3D.Matrix3D Translate = new Media.Media3D.Matrix3D(
+                        Matrix3D Translate = new Matrix3D(
                             Dx1_m, Dy1_m, 0, 0,
                             Dx2_m, Dy2_m, 0, 0,
                             Dx0_m, Dy0_m, 1, 0,
                             0, 0, 0, 1
                             );
-                        Media.Media3D.Matrix3D result = Shear * Translate;
+                        Matrix3D result = Shear * Translate;
 
                         Matrix a = new Matrix();
                         a.M11 = result.M11;

@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {
@@ -59,8 +60,10 @@ namespace Dornezo.Windows.Media.Media3D
         internal override void TransformParameters(Matrix3D cameraTransform, Matrix3D externalTransform)
         {
             Matrix3D localMatrix = Visual == null || Visual.Transform == null ? Matrix3D.Identity : Visual.Transform.Value;
-            Matrix3D resultMatrix = localMatrix * externalTransform * cameraTransform;
-            InfiniteDirection = -Direction * resultMatrix;
+            Matrix3D resultMatrix = localMatrix * externalTransform;
+            Vector3D direction = -Direction * resultMatrix;
+            direction.Normalize();
+            InfiniteDirection = direction;
         }
 
         #endregion
@@ -78,8 +81,9 @@ namespace Dornezo.Windows.Media.Media3D
             DirectionalLight light = source as DirectionalLight;
             if (light != null)
             {
-                light.InfiniteDirection = -light.Direction;
-                light.InfiniteDirection.Normalize();
+                Vector3D direction = -light.Direction;
+                direction.Normalize();
+                light.InfiniteDirection = direction;
             }
             Freezable.PropertyChangedHandler(source, eventArgs);
         }

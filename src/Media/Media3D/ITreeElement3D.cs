@@ -4,7 +4,7 @@ namespace Dornezo.Windows.Media.Media3D
 {
     // This Interface implements the base methods for each element using Ancestor
     // idea.
-    interface ITreeElement3D
+    internal interface ITreeElement3D : ITreeNode3D
     {
         void SetParent3D(ITreeNode3D parent);
 

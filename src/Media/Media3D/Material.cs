@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Media;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {

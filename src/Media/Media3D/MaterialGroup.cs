@@ -32,6 +32,11 @@ namespace Dornezo.Windows.Media.Media3D
 
         #region Internal API
 
+        internal override Brush ApplyLighting(System.Windows.Media.Media3D.Vector3D normal, List<Light> lights)
+        {
+            return null;
+        }
+
         internal override Brush CreateBrush(TrianglePrimitive triangle, GeometryModel3D model, List<Light> lights)
         {
             return null;

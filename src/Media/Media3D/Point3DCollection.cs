@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 using System.Globalization;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {

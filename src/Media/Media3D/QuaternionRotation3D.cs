@@ -36,7 +36,7 @@ namespace Dornezo.Windows.Media.Media3D
         internal override Matrix3D GetMatrix(Point3D center)
         {
             Matrix3D matrix = new Matrix3D();
-            matrix.RotateAt(this.Quaternion, center);
+            matrix.RotateAt(new System.Windows.Media.Media3D.Quaternion(this.Quaternion.X, this.Quaternion.Y, this.Quaternion.Z, this.Quaternion.W), center);
             return matrix;
         }
 

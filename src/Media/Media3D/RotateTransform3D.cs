@@ -9,6 +9,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D {
 	/// <summary>

@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {

@@ -8,6 +8,7 @@
  */
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D {
 	/// <summary>

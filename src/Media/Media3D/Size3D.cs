@@ -12,6 +12,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Markup;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D {
 	/// <summary>

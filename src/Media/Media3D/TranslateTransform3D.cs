@@ -6,6 +6,7 @@
  */
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D {
 	public class TranslateTransform3D: AffineTransform3D {

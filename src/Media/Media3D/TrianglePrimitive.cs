@@ -530,8 +530,8 @@ namespace Dornezo.Windows.Media.Media3D
 		/// </returns>
 		internal bool IsInfrontOf(TrianglePrimitive trianglePrimitive)
 		{
-			if (trianglePrimitive.ClassifyPoint(vertex0.TransformedWorldNoScreen) == PointPlaneLocation.Coinciding ||
-				trianglePrimitive.ClassifyPoint(vertex1.TransformedWorldNoScreen) == PointPlaneLocation.Coinciding ||
+			if (trianglePrimitive.ClassifyPoint(vertex0.TransformedWorldNoScreen) == PointPlaneLocation.Behind ||
+				trianglePrimitive.ClassifyPoint(vertex1.TransformedWorldNoScreen) == PointPlaneLocation.Behind ||
 				trianglePrimitive.ClassifyPoint(vertex2.TransformedWorldNoScreen) == PointPlaneLocation.Behind)
 			{
 				return false;
@@ -643,18 +643,18 @@ namespace Dornezo.Windows.Media.Media3D
 
 			transformedPlaneD = d;
 			
-			// replace normals
-			if (vertex0.Normal.IsEmpty)
+			// replace the empty (zero) normals of vertices that have none
+			if (vertex0.Normal == new Vector3D())
 			{
 				vertex0.Normal = planeNormal;
 				vertex0.TransformNormal();
 			}
-			if (vertex1.Normal.IsEmpty)
+			if (vertex1.Normal == new Vector3D())
 			{
 				vertex1.Normal = planeNormal;
 				vertex1.TransformNormal();
 			}
-			if (vertex2.Normal.IsEmpty)
+			if (vertex2.Normal == new Vector3D())
 			{
 				vertex2.Normal = planeNormal;
 				vertex2.TransformNormal();

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {
@@ -290,7 +291,8 @@ namespace Dornezo.Windows.Media.Media3D
             this.NdcToScreenTransform = ndcToScreenTransform;
             this.LocalToNDCTransform = worldTransform * cameraTransform;
             this.TransformedWorldNoScreen = this.World * worldTransform;
-            this.transformedWorld = this.World * this.LocalToNDCTransform;
+            Point4D clip = new Point4D(this.World.X, this.World.Y, this.World.Z, 1) * this.LocalToNDCTransform;
+            this.transformedWorld = new Point3D(clip.X, clip.Y, clip.Z);
             this.transformedNormal = this.Normal * this.LocalToNDCTransform;
             this.w = (this.World.X * this.LocalToNDCTransform.M14) +
               (this.World.Y * this.LocalToNDCTransform.M24) +

@@ -1,3 +1,5 @@
+using System.Windows.Media.Media3D;
+
 namespace Dornezo.Windows.Media.Media3D {
 	using System;
 	using System.Collections.Generic;
@@ -18,12 +20,12 @@ namespace Dornezo.Windows.Media.Media3D {
 	/// Represents an element that holds 3D visual children.
 	/// </summary>
 	/// <ExternalAPI/>
-	[TemplatePart( Name = "Canvas", Type = typeof( Canvas ) )]
+	[TemplatePart( Name = "PART_Canvas", Type = typeof( Canvas ) )]
 	public class Viewport3D : Control, INotifyPropertyChanged, ITreeNode3D {
 		/// <summary>
 		/// Identifies the read-only Children dependency property key.
 		/// </summary>
-		public static readonly DependencyPropertyKey ChildrenPropertyKey = DependencyPropertyExtensions.RegisterReadOnly("Children", typeof(Visual3DCollection), typeof(Viewport3D), new PropertyMetadata(default(PropertyChangedCallback)));
+		public static readonly DependencyPropertyKey ChildrenPropertyKey = DependencyProperty.RegisterReadOnly("Children", typeof(Visual3DCollection), typeof(Viewport3D), new PropertyMetadata(default(PropertyChangedCallback)));
 		/// <summary>
 		/// Identifies the Camera dependency property.
 		/// </summary>
@@ -206,7 +208,7 @@ namespace Dornezo.Windows.Media.Media3D {
 			if( properties == null ) {
 				properties = new Dictionary<int, string>();
 			}
-			DependencyProperty property = DependencyPropertyExtensions.Register( name, propertyType, ownerType, typeMetadata );
+			DependencyProperty property = DependencyProperty.Register( name, propertyType, ownerType, typeMetadata );
 			properties[property.GetHashCode()] = name;
 			return property;
 		}

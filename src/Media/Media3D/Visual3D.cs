@@ -5,6 +5,7 @@ using Dornezo.Windows.Media.Media3D;
 using System.Collections.Generic;
 
 using Dornezo.Windows.Media;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Collections.Generic;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D.BSPTree
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Media.Media3D;
 
 namespace Dornezo.Windows.Media.Media3D.BSPTree
 {

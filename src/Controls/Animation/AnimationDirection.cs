@@ -1,0 +1,11 @@
+namespace Dornezo.Windows.Controls.Animation
+{
+    /// <summary>
+    /// Whether an oriented animation brings its target in or takes it out.
+    /// </summary>
+    public enum AnimationDirection
+    {
+        In,
+        Out
+    }
+}
