@@ -635,7 +635,9 @@ namespace Dornezo.Windows.Media.Media3D
 
 			planeNormal.Normalize();
 
-			Normal = planeNormal * vertex0.WorldTransform;
+			Vector3D normal = planeNormal * vertex0.WorldTransform;
+			normal.Normalize();
+			Normal = normal;
 
 			double d = - vertex0.TransformedWorldNoScreen.X * Normal.X
 			           - vertex0.TransformedWorldNoScreen.Y * Normal.Y
