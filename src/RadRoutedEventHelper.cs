@@ -5,7 +5,7 @@
  * the route first (Direct: the source only; Bubble: the source then its parents; Tunnel: the same,
  * reversed), then at each element runs its class handlers and then a copy of its instance handlers.
  * An element's parent is the target of its RoutedEvent.LogicalParentProperty while that is alive,
- * else its visual parent for a Visual or Visual3D, else its logical parent.
+ * else its 3D parent for a 3D element, else its visual parent for a Visual or Visual3D, else its logical parent.
  */
 using System;
 using System.Collections.Generic;
@@ -117,6 +117,11 @@ namespace Dornezo.Windows
                 {
                     return parent;
                 }
+            }
+            Media.Media3D.ITreeNode3D node = element as Media.Media3D.ITreeNode3D;
+            if (node != null && node.Parent3D is DependencyObject)
+            {
+                return (DependencyObject)node.Parent3D;
             }
             if (element is System.Windows.Media.Visual || element is System.Windows.Media.Media3D.Visual3D)
             {

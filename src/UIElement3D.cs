@@ -173,6 +173,17 @@ namespace Dornezo.Windows
 
         #region Overrides
         /// <summary>
+        /// Called when the content, the transform or one of their parts changes: forces the vertex
+        /// stage and redraws the viewport, then raises Changed.
+        /// </summary>
+        protected override void OnChanged()
+        {
+            ForceRunVertexStage = true;
+            Viewport3D?.InvalidateScene();
+            base.OnChanged();
+        }
+
+        /// <summary>
         /// Learning that we have a new child
         /// </summary>
         protected override void OnAncestor3DChanging(Media.Media3D.ITreeNode3D target, Media.Media3D.ITreeNode3D newParent)

@@ -37,7 +37,7 @@ namespace Dornezo.Windows.Media.Media3D
             }
 
             /// <summary>
-            /// Internal method. Calls GetContentModels on each child of this object and appends the returned List collection.
+            /// Internal method. Takes the ContentModel3D content of each ModelVisual3D child, then calls GetContentModels on each child and appends the returned List collection.
             /// </summary>
             /// <returns>Content Models.</returns>
             internal override List<ContentModel3D> GetContentModels()
@@ -45,6 +45,9 @@ namespace Dornezo.Windows.Media.Media3D
                 List<ContentModel3D> models = new List<ContentModel3D>();
                 foreach (Visual3D vModel in Children)
                 {
+                    ModelVisual3D modelVisual = vModel as ModelVisual3D;
+                    if (modelVisual != null && modelVisual.Content is ContentModel3D)
+                        models.Add((ContentModel3D)modelVisual.Content);
                     List<ContentModel3D> cModel = vModel.GetContentModels();
                     if (cModel != null)
                         models.AddRange(cModel);

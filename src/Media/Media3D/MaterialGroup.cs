@@ -93,6 +93,7 @@ namespace Dornezo.Windows.Media.Media3D
 
         private void ChildrenCollectionChanged(object sender, EventArgs e)
         {
+            OnChanged();
         }
 
         #endregion

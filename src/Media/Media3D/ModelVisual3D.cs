@@ -37,16 +37,5 @@ namespace Dornezo.Windows.Media.Media3D
 
             PropertyChangedHandler(source, eventArgs);
         }
-
-        /// <summary>
-        /// Called when the content, the transform or one of their parts changes: forces the vertex
-        /// stage and redraws the viewport, then raises Changed.
-        /// </summary>
-        protected override void OnChanged()
-        {
-            ForceRunVertexStage = true;
-            Viewport3D?.InvalidateScene();
-            base.OnChanged();
-        }
     }
 }

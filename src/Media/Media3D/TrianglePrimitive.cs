@@ -256,14 +256,14 @@ namespace Dornezo.Windows.Media.Media3D
 			Vector3D OL = vertex2 - PonView;
 
 			//find edge normals
-			// remember the traingle is defined as clockwise so reverse cross product order
+			// front faces are counter-clockwise as seen from the eye, so along a ray towards the eye t + s is negative inside every edge
 			Vector3D normal = Vector3D.CrossProduct(ON, OP);
 			normal.Normalize();
 			//test point is inside edges
 			double s = -Vector3D.DotProduct((Vector3D) ray.Origin, normal);
 			double t = Vector3D.DotProduct((Vector3D) PonView, normal);
 
-			if (t + s < 0)
+			if (t + s > 0)
 			{
 				return false;
 			}
@@ -272,7 +272,7 @@ namespace Dornezo.Windows.Media.Media3D
 			s = -Vector3D.DotProduct((Vector3D) ray.Origin, normal);
 			t = Vector3D.DotProduct((Vector3D) PonView, normal);
 			
-			if (t + s < 0)
+			if (t + s > 0)
 			{
 				return false;
 			}
@@ -281,7 +281,7 @@ namespace Dornezo.Windows.Media.Media3D
 			s = -Vector3D.DotProduct((Vector3D) ray.Origin, normal);
 			t = Vector3D.DotProduct((Vector3D) PonView, normal);
 			
-			if (t + s < 0)
+			if (t + s > 0)
 			{
 				return false;
 			}
