@@ -172,7 +172,7 @@ namespace Dornezo.Windows.Controls.TransitionControl
 			Size result = base.MeasureOverride(availableSize);
 			// The new content has now been measured, and BeginInvoke defers the start until after
 			// this layout pass. Several measure passes can queue several calls, but only the first
-			// still finds Prepared or Interrupted, because it sets Playing.
+			// still finds Prepared or Interrupted, because it moves the state on.
 			if (this.transitionState == TransitionStates.Prepared || this.transitionState == TransitionStates.Interrupted)
 			{
 				this.Dispatcher.BeginInvoke(new Action(() => StartAnimation()));
@@ -343,9 +343,9 @@ namespace Dornezo.Windows.Controls.TransitionControl
 				}
 
 				this.OldContent = null;
-				// The state becomes Playing even when the transition was cancelled or absent, so a
-				// later change is prepared as Interrupted and raises no Started event.
-				this.transitionState = TransitionStates.Playing;
+				// The state becomes Playing only when an instance is playing; after a cancelled or
+				// absent transition it goes back to Idle, so the next change raises Started again.
+				this.transitionState = this.CurrentTransitionInstance != null ? TransitionStates.Playing : TransitionStates.Idle;
 				// With no provider or no instance, this is the only place the new content becomes
 				// visible, because MakeOldContentVisible hid it in PrepareAnimation.
 				if (this.Transition == null || this.CurrentTransitionInstance == null)
