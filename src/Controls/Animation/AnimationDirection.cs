@@ -1,3 +1,6 @@
+/*
+ * The two ways an oriented animation can run: In brings its target in, Out takes it out.
+ */
 namespace Dornezo.Windows.Controls.Animation
 {
     /// <summary>
