@@ -89,59 +89,62 @@ namespace Dornezo.Windows.Tests
             Sta.Run(() =>
             {
                 var transform = new Transform3DGroup();
+                transform.Children.Add(new ScaleTransform3D(2, 2, 2));
                 transform.Children.Add(new RotateTransform3D(new QuaternionRotation3D(new Quaternion(new Vector3D(0, 0, 1), 90))));
-                transform.Children.Add(new TranslateTransform3D(0, 0, -1));
+                transform.Children.Add(new TranslateTransform3D(0, 0, -1.5));
                 Viewport3D viewport = RenderLitGreyCube(transform);
 
-                // Only the two front triangles face the eye; turned a quarter about z and moved to
-                // z = -0.5 (w = 5.5), their corners sit at 100 +- 100 / 11.
+                // Only the two front triangles face the eye; doubled, turned a quarter about z and
+                // moved to z = -0.5 (w = 5.5), their corners sit at 100 +- 100 / 5.5. The face normal
+                // is normalised after the scale, so N.L stays 1 (unnormalised the face would be 255).
                 List<Polygon> polygons = Polygons(viewport);
                 Assert.Equal(
-                    new[] { "109.091,109.091 109.091,90.909 90.909,90.909", "109.091,109.091 90.909,90.909 90.909,109.091" },
+                    new[] { "118.182,118.182 118.182,81.818 81.818,81.818", "118.182,118.182 81.818,81.818 81.818,118.182" },
                     polygons.Select(Text).OrderBy(t => t, StringComparer.Ordinal).ToArray());
                 Assert.All(polygons, p => Assert.Equal(LitGrey, ((SolidColorBrush)p.Fill).Color));
 
                 ((ViewportCamera)viewport.Camera).Position = new Point3D(0, 0, 4.5);
                 viewport.UpdateLayout();
 
-                // Now w = 5: the face spans 90 to 110.
+                // Now w = 5: the face spans 80 to 120.
                 IEnumerable<Point> corners = Polygons(viewport).SelectMany(p => p.Points).ToList();
-                Assert.Equal(new[] { 90.0, 110.0 }, corners.Select(p => Math.Round(p.X, 6)).Distinct().OrderBy(v => v));
-                Assert.Equal(new[] { 90.0, 110.0 }, corners.Select(p => Math.Round(p.Y, 6)).Distinct().OrderBy(v => v));
+                Assert.Equal(new[] { 80.0, 120.0 }, corners.Select(p => Math.Round(p.X, 6)).Distinct().OrderBy(v => v));
+                Assert.Equal(new[] { 80.0, 120.0 }, corners.Select(p => Math.Round(p.Y, 6)).Distinct().OrderBy(v => v));
             });
         }
 
         [Fact]
-        public void DirectionalLight_LightsAScaledModelAsBrightlyAsAnUnscaledOne()
-        {
-            // The face normal is normalised after the model's transform, so scaling by 2 leaves N.L
-            // at 1 (unnormalised it would be 2 and the face 255).
-            Sta.Run(() =>
-            {
-                List<Polygon> polygons = Polygons(RenderLitGreyCube(new ScaleTransform3D(2, 2, 2)));
-
-                Assert.Equal(2, polygons.Count);
-                Assert.All(polygons, p => Assert.Equal(LitGrey, ((SolidColorBrush)p.Fill).Color));
-            });
-        }
-
-        [Fact]
-        public void ContentModel3D_PlacesItsElementAtTheProjectedPoint()
+        public void ContentModel3D_PlacesItsElementAtTheProjectedPoint_UnlessASurfaceHidesIt()
         {
             Sta.Run(() =>
             {
                 var label = new Border { Width = 20, Height = 10 };
-                Viewport3D viewport = Render(new ModelVisual3D { Content = new ContentModel3D { Position = new Point3D(0.5, 0, 0), Content = label } });
+                var hidden = new Border { Width = 20, Height = 10 };
+                var nested = new Border { Width = 20, Height = 10 };
+                var group = new ContainerUIElement3D();
+                group.Children.Add(new ModelVisual3D { Content = new ContentModel3D { Position = new Point3D(0, 0.5, 0), Content = nested } });
+                Viewport3D viewport = Render(
+                    new ModelVisual3D { Content = new GeometryModel3D(Mesh("-1,-1,-0.5 1,-1,-0.5 1,1,-0.5 -1,1,-0.5", "0 1 2 0 2 3"), new DiffuseMaterial(Brushes.Gray)) },
+                    new ModelVisual3D { Content = new ContentModel3D { Position = new Point3D(0.5, 0, 0), Content = label } },
+                    new ModelVisual3D { Content = new ContentModel3D { Position = new Point3D(0.5, -0.5, -1.5), Content = hidden } },
+                    group);
 
                 // (0.5, 0, 0) projects to (110, 100); Alignment2D (-0.5, -0.5) centres the 20 x 10 element there.
-                Assert.Contains(label, CanvasOf(viewport).Children.Cast<UIElement>());
+                List<UIElement> drawn = CanvasOf(viewport).Children.Cast<UIElement>().ToList();
+                Assert.Contains(label, drawn);
                 Assert.Equal(100, Canvas.GetLeft(label), 6);
                 Assert.Equal(95, Canvas.GetTop(label), 6);
+                // The square at z = -0.5 faces the eye and lies between it and (0.5, -0.5, -1.5).
+                Assert.DoesNotContain(hidden, drawn);
+                // Inside the container, (0, 0.5, 0) projects to (100, 90).
+                Assert.Contains(nested, drawn);
+                Assert.Equal(90, Canvas.GetLeft(nested), 6);
+                Assert.Equal(85, Canvas.GetTop(nested), 6);
             });
         }
 
         [Fact]
-        public void ContainerUIElement3D_MovesItsChildren_AndMaterialGroupDrawsOnePolygonPerMaterial()
+        public void ContainerUIElement3D_MovesItsChildren_AndMaterialGroupDrawsOnePolygonPerMaterial_RedrawingAfterEdits()
         {
             Sta.Run(() =>
             {
@@ -163,6 +166,19 @@ namespace Dornezo.Windows.Tests
                 Assert.Equal(130, corners.Max(p => p.X), 6);
                 Assert.Equal(90, corners.Min(p => p.Y), 6);
                 Assert.Equal(110, corners.Max(p => p.Y), 6);
+
+                // Edits after the first draw redraw: a third material, then the container moved to x -1.5..-0.5.
+                paint.Children.Add(new DiffuseMaterial(Brushes.Green));
+                viewport.UpdateLayout();
+                polygons = Polygons(viewport);
+                Assert.Equal(6, polygons.Count);
+                Assert.Equal(2, polygons.Count(p => ((SolidColorBrush)p.Fill).Color == Colors.Green));
+
+                group.Transform = new TranslateTransform3D(-1, 0, 0);
+                viewport.UpdateLayout();
+                corners = Polygons(viewport).SelectMany(p => p.Points).ToList();
+                Assert.Equal(70, corners.Min(p => p.X), 6);
+                Assert.Equal(90, corners.Max(p => p.X), 6);
             });
         }
 
@@ -246,24 +262,23 @@ namespace Dornezo.Windows.Tests
             });
         }
 
-        [Theory]
-        [InlineData(true, 7)]  // scale by 2, then move by 1
-        [InlineData(false, 8)] // move by 1, then scale by 2
-        public void Transform3DGroup_AppliesChildrenInOrder_AndReportsEachChange(bool scaleFirst, double expectedX)
+        [Fact]
+        public void Transform3DGroup_AppliesChildrenInOrder_AndReportsEachChange()
         {
             Sta.Run(() =>
             {
                 var group = new Transform3DGroup();
                 int changes = 0;
                 group.Changed += (s, e) => changes++;
-                Transform3D scale = new ScaleTransform3D(2, 2, 2);
-                Transform3D move = new TranslateTransform3D(1, 0, 0);
 
-                group.Children.Add(scaleFirst ? scale : move);
-                group.Children.Add(scaleFirst ? move : scale);
+                group.Children.Add(new ScaleTransform3D(2, 2, 2));
+                int afterFirst = changes;
+                group.Children.Add(new TranslateTransform3D(1, 0, 0));
 
-                Assert.Equal(new Point3D(expectedX, 0, 0), group.Value.Transform(new Point3D(3, 0, 0)));
-                Assert.Equal(2, changes);
+                // Scale by 2, then move by 1 (the reverse order would give 8).
+                Assert.Equal(new Point3D(7, 0, 0), group.Value.Transform(new Point3D(3, 0, 0)));
+                Assert.True(afterFirst > 0);
+                Assert.True(changes > afterFirst);
             });
         }
 

@@ -41,7 +41,7 @@ namespace Dornezo.Windows.Tests
         }
 
         [Fact]
-        public void RaiseEvent_OnViewportChild_RunsClassHandlerThenBubblesToViewport()
+        public void RaiseEvent_On3DChild_RunsClassHandlerThenBubblesThroughContainerToViewport()
         {
             Sta.Run(() =>
             {
@@ -69,7 +69,15 @@ namespace Dornezo.Windows.Tests
                 log.Add("|");
                 child.RaiseEvent(new RadRoutedEventArgs(ping));
 
-                Assert.Equal("class child viewport | class viewport | class", string.Join(" ", log));
+                // Inside a container, the route runs from the element through the container to the viewport.
+                var group = new ContainerUIElement3D();
+                group.Children.Add(child);
+                viewport.Children.Add(group);
+                group.AddHandler(ping, Log(log, "group"));
+                log.Add("|");
+                child.RaiseEvent(new RadRoutedEventArgs(ping));
+
+                Assert.Equal("class child viewport | class viewport | class | class group viewport", string.Join(" ", log));
             });
         }
 

@@ -69,9 +69,14 @@ namespace Dornezo.Windows.Tests
             Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.ApplicationIdle, new Action(() => { }));
         }
 
-        /// <summary>Measures and arranges a root element at the size (applying its template), then runs pending bindings.</summary>
+        /// <summary>Initializes a root element (which fetches its theme style), measures and arranges it at the size (applying its template), then runs pending bindings.</summary>
         public static void Layout(FrameworkElement element, double width, double height)
         {
+            if (!element.IsInitialized)
+            {
+                element.BeginInit();
+                element.EndInit();
+            }
             element.Measure(new Size(width, height));
             element.Arrange(new Rect(0, 0, width, height));
             element.UpdateLayout();

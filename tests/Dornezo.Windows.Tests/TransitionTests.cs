@@ -90,7 +90,7 @@ namespace Dornezo.Windows.Tests
 
         [Theory]
         [InlineData(false, "Started:False Interrupted:False Completed:True")] // "C" arrives while "B" plays
-        [InlineData(true, "Interrupted:True")]                                // TriggeringTransition cancelled
+        [InlineData(true, "Interrupted:True Started:False Completed:True")]   // "B" cancelled, then "C" plays
         public void TransitionStatus_ReportsInterruptions(bool cancel, string expected)
         {
             Sta.Run(() =>
@@ -98,11 +98,11 @@ namespace Dornezo.Windows.Tests
                 PacTransitionControl control = ShowControl(out Window window);
                 var presenter = (TransitionPresenter)control.Template.FindName("PART_ContentPresenter", control);
                 var log = new List<string>();
-                control.TriggeringTransition += (s, e) => e.Cancel = cancel;
+                control.TriggeringTransition += (s, e) => e.Cancel = cancel && log.Count == 0;
                 control.TransitionStatusChanged += (s, e) =>
                 {
                     log.Add(e.Status + ":" + control.IsTransitionIdle);
-                    if (e.Status == TransitionStatus.Started)
+                    if (log.Count == 1)
                     {
                         control.Dispatcher.BeginInvoke(new Action(() => control.Content = "C"));
                     }
@@ -112,7 +112,7 @@ namespace Dornezo.Windows.Tests
                 Sta.PumpUntil(() => log.Count == expected.Split(' ').Length);
 
                 Assert.Equal(expected, string.Join(" ", log));
-                Assert.Equal(cancel ? "B" : "C", presenter.Content);
+                Assert.Equal("C", presenter.Content);
                 Assert.Equal(1.0, presenter.Opacity);
                 window.Close();
             });
@@ -133,8 +133,10 @@ namespace Dornezo.Windows.Tests
         {
             Sta.Run(() =>
             {
-                // XAML turns Transition="Name" into the provider through TransitionConverter.
-                var provider = (TransitionProvider)TypeDescriptor.GetConverter(typeof(TransitionProvider)).ConvertFromInvariantString(name);
+                // XAML turns Transition="Name" into the provider through TransitionConverter;
+                // MappedLight is not among the standard names, so it is built directly.
+                var provider = name == "MappedLight" ? new MappedLightTransition()
+                    : (TransitionProvider)TypeDescriptor.GetConverter(typeof(TransitionProvider)).ConvertFromInvariantString(name);
                 Assert.Equal(name + "Transition", provider.GetType().Name);
                 var host = new LayoutAnimationPanel();
 
@@ -206,9 +208,10 @@ namespace Dornezo.Windows.Tests
                 Assert.Equal(66.667, panel.DesiredSize.Width, 3);
                 Assert.Equal(100, panel.DesiredSize.Height, 3);
 
-                panel.Arrange(new Rect(0, 0, 80, 60));
-                Assert.Equal(new Rect(0, 0, 80, 60), LayoutInformation.GetLayoutSlot(small));
-                Assert.Equal(new Rect(0, 0, 80, 60), LayoutInformation.GetLayoutSlot(large));
+                // Every child gets the whole final size (WPF arranges no smaller than the desired 100 high).
+                panel.Arrange(new Rect(0, 0, 80, 120));
+                Assert.Equal(new Rect(0, 0, 80, 120), LayoutInformation.GetLayoutSlot(small));
+                Assert.Equal(new Rect(0, 0, 80, 120), LayoutInformation.GetLayoutSlot(large));
             });
         }
 
