@@ -2,6 +2,7 @@
 // ContentModel3D placing 2D content, ContainerUIElement3D, FindName, the XAML text of the 3D types,
 // the forwarded CompositionTarget.Rendering, transform order, rotations and the BSP split.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
@@ -30,13 +31,13 @@ namespace Dornezo.Windows.Tests
             return new MeshGeometry3D { Positions = Point3DCollection.Parse(positions), TriangleIndices = Int32Collection.Parse(indices) };
         }
 
-        // Eye at z = 5 looking down -z; FieldOfView 180 makes the projection scale 1, so on a
+        // Eye at z = 5 looking down -z; FieldOfView 90 makes the projection scale 1, so on a
         // 200 x 200 viewport a point (x, y, z) lands at (100 + 100 x / w, 100 - 100 y / w), w = 5 - z.
         // Shown in a window as a user would: the first layout pass has no size yet, and the
         // viewport's SizeChanged recalculates the camera and draws again.
         private static Viewport3D Render(params Visual3D[] children)
         {
-            var viewport = new Viewport3D { Width = 200, Height = 200, Camera = new ViewportCamera(new Point3D(0, 0, 5), new Vector3D(0, 0, -5), new Vector3D(0, 1, 0), 180) };
+            var viewport = new Viewport3D { Width = 200, Height = 200, Camera = new ViewportCamera(new Point3D(0, 0, 5), new Vector3D(0, 0, -5), new Vector3D(0, 1, 0), 90) };
             foreach (Visual3D child in children)
             {
                 viewport.Children.Add(child);
@@ -173,6 +174,7 @@ namespace Dornezo.Windows.Tests
                 polygons = Polygons(viewport);
                 Assert.Equal(6, polygons.Count);
                 Assert.Equal(2, polygons.Count(p => ((SolidColorBrush)p.Fill).Color == Colors.Green));
+                Assert.Equal(3, new ArrayList(paint.Children).Count); // a non-generic copy into object[]
 
                 group.Transform = new TranslateTransform3D(-1, 0, 0);
                 viewport.UpdateLayout();
@@ -221,6 +223,16 @@ namespace Dornezo.Windows.Tests
                     type == "Size3D" ? Size3D.Parse(text).ToString(invariant) :
                     Quaternion.Parse(text).ToString(invariant);
                 Assert.Equal(text, printed);
+            });
+        }
+
+        [Fact]
+        public void CollectionParse_AcceptsSpacesAfterCommasAndBetweenItems()
+        {
+            Sta.Run(() =>
+            {
+                Assert.Equal("1,2,3 4,5,6", Point3DCollection.Parse(" 1, 2, 3   4,5,6 ").ToString(CultureInfo.InvariantCulture));
+                Assert.Equal("1,2,3 4,5,6", Vector3DCollection.Parse("1, 2, 3  4, 5, 6").ToString(CultureInfo.InvariantCulture));
             });
         }
 
@@ -279,6 +291,7 @@ namespace Dornezo.Windows.Tests
                 Assert.Equal(new Point3D(7, 0, 0), group.Value.Transform(new Point3D(3, 0, 0)));
                 Assert.True(afterFirst > 0);
                 Assert.True(changes > afterFirst);
+                Assert.Equal(2, new ArrayList(group.Children).Count); // a non-generic copy into object[]
             });
         }
 
@@ -306,6 +319,13 @@ namespace Dornezo.Windows.Tests
                 }
                 AssertNear(new Point3D(0, 1, 0), turn.Value.Transform(new Point3D(2, 1, 0)));
             });
+        }
+
+        [Fact]
+        public void Quaternion_ToMatrix_TurnsAboutATiltedAxis()
+        {
+            // A quarter turn about (0, 1, 1) takes y to (-sqrt(1/2), 1/2, 1/2).
+            AssertNear(new Point3D(-Math.Sqrt(0.5), 0.5, 0.5), new Quaternion(new Vector3D(0, 1, 1), 90).ToMatrix().Transform(new Point3D(0, 1, 0)));
         }
 
         [Fact]

@@ -107,8 +107,7 @@ namespace Dornezo.Windows.Media.Media3D
         }
         public void CopyTo(System.Array array, int index)
         {
-            Material[] materialArray = array as Material[];
-            CopyTo(materialArray, index);
+            ((ICollection)transformations).CopyTo(array, index);
         }
         public IEnumerator<Material> GetEnumerator()
         {

@@ -139,7 +139,7 @@ namespace Dornezo.Windows.Media.Media3D
             try
             {
                 Point3DCollection pointCollection = new Point3DCollection();
-                string[] pointData = source.Trim().Split(new[] { ',', ' ' });
+                string[] pointData = source.Trim().Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
                 if (pointData.Length % 3 != 0)
                 {

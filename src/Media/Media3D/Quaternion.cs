@@ -191,13 +191,13 @@ namespace Dornezo.Windows.Media.Media3D
             Matrix3D result = Matrix3D.Identity;
 
             result.M11 = 1.0 - 2.0 * (yy + zz);
-            result.M12 = 2.0 * (xz + yw);
-            result.M13 = 2.0 * (xy - zw);
-            result.M21 = 2.0 * (yz - xw);
+            result.M12 = 2.0 * (xy + zw);
+            result.M13 = 2.0 * (xz - yw);
+            result.M21 = 2.0 * (xy - zw);
             result.M22 = 1.0 - 2.0 * (xx + zz);
-            result.M23 = 2.0 * (xy + zw);
-            result.M31 = 2.0 * (yz + xw);
-            result.M32 = 2.0 * (xz - yw);
+            result.M23 = 2.0 * (yz + xw);
+            result.M31 = 2.0 * (xz + yw);
+            result.M32 = 2.0 * (yz - xw);
             result.M33 = 1.0 - 2.0 * (xx + yy);
 
             return result;
@@ -391,7 +391,7 @@ namespace Dornezo.Windows.Media.Media3D
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return X.GetHashCode() ^ Y.GetHashCode() ^ Z.GetHashCode() ^ W.GetHashCode();
         }
 
         public void Invert()

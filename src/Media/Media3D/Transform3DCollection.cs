@@ -150,8 +150,7 @@ namespace Dornezo.Windows.Media.Media3D {
 			transformations.CopyTo( array, arrayIndex );
 		}
 		public void CopyTo( Array array, int index ) {
-			Transform3D[] trans = array as Transform3D[];
-			CopyTo( trans, index );
+			( (ICollection)transformations ).CopyTo( array, index );
 		}
 
 		public IEnumerator<Transform3D> GetEnumerator() {

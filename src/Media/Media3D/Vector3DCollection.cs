@@ -93,7 +93,7 @@ namespace Dornezo.Windows.Media.Media3D
 			{
 				Vector3DCollection collection = new Vector3DCollection();
 
-				String[] values = source.Trim().Split(new Char[] { ',', ' ' });
+				String[] values = source.Trim().Split(new Char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
 				if(values.Length % 3 != 0)
 				{

@@ -83,7 +83,7 @@ namespace Dornezo.Windows.Media.Media3D
             get
             {
                 double fieldOfView = (Math.PI * this.FieldOfView) / 360d;
-                double cos = 1d / Math.Tan(fieldOfView / 2d);
+                double cos = 1d / Math.Tan(fieldOfView);
                 double cos2 = cos;
                 if (this.ViewportWidth < this.ViewportHeight)
                 {

@@ -66,8 +66,11 @@ namespace Dornezo.Windows.Media.Media3D {
 		/// </param>
 		void ITreeElement3D.SetParent3D(ITreeNode3D parent) {
 			parent3D = parent;
-			foreach (ITreeElement3D item in this.Items) {
-				item.SetParent3D(parent3D);
+			foreach (Visual3D visualChild in this.Items) {
+				ITreeElement3D item = visualChild as ITreeElement3D;
+				if (item != null) {
+					item.SetParent3D(parent3D);
+				}
 			}
 		}
 
