@@ -35,8 +35,9 @@ namespace Dornezo.Windows.Controls
         {
             get
             {
-                // In a browser host, or when there is no application or main window, the identity
-                // matrix is used, which gives 96 DPI.
+                // In a browser host, when there is no application or main window, or while that
+                // window has no presentation source yet, the identity matrix is used, which gives
+                // 96 DPI.
                 if (BrowserInteropHelper.IsBrowserHosted || Application.Current == null ||
                     Application.Current.MainWindow == null)
                 {
@@ -49,7 +50,8 @@ namespace Dornezo.Windows.Controls
         {
             get
             {
-                return PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice;
+                PresentationSource source = PresentationSource.FromVisual(Application.Current.MainWindow);
+                return source != null ? source.CompositionTarget.TransformToDevice : Matrix.Identity;
             }
         }
         internal static Size GetImageSize(FrameworkElement element)

@@ -198,6 +198,10 @@ namespace Dornezo.Windows.Tests
                 gif.IsRunning = false;
                 Assert.Equal(0, gif.FrameIndex);
                 Assert.Same(first, gif.Source);
+
+                // IsRunning before Path, as markup may set them: playback starts once Path arrives.
+                var early = new ImageGIF { IsRunning = true, Path = gif.Path };
+                Sta.PumpUntil(() => early.FrameIndex == 1);
             });
         }
     }

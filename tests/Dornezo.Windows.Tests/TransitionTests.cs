@@ -88,6 +88,25 @@ namespace Dornezo.Windows.Tests
             });
         }
 
+        [Fact]
+        public void PacTransitionControl_KeepsIsTransitionIdle_WithNoSubscriber()
+        {
+            Sta.Run(() =>
+            {
+                PacTransitionControl control = ShowControl(out Window window);
+                var presenter = (TransitionPresenter)control.Template.FindName("PART_ContentPresenter", control);
+                var log = new List<string>();
+                // The control's own handler was attached first, so it has run when this one reads the flag.
+                presenter.TransitionStatusChanged += (s, e) => log.Add(e.Status + ":" + control.IsTransitionIdle);
+
+                control.Content = "B";
+                Sta.PumpUntil(() => log.Count == 2);
+
+                Assert.Equal("Started:False Completed:True", string.Join(" ", log));
+                window.Close();
+            });
+        }
+
         [Theory]
         [InlineData(false, "Started:False Interrupted:False Completed:True")] // "C" arrives while "B" plays
         [InlineData(true, "Interrupted:True Started:False Completed:True")]   // "B" cancelled, then "C" plays

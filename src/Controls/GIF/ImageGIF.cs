@@ -61,8 +61,10 @@ namespace Dornezo.Windows.Controls.GIF
         private void Initialize()
         {
             // Path must be a URI that Application.GetResourceStream can resolve to a resource or
-            // content file.
-            var gifStream = System.Windows.Application.GetResourceStream(Path);             
+            // content file; until it does, nothing is decoded and a later start tries again.
+            var gifStream = Path == null ? null : System.Windows.Application.GetResourceStream(Path);             
+            if (gifStream == null)
+                return;
             // Speed has no registered default, so it starts at 0, and 0 here becomes 1000 ms per
             // cycle.
             if (Speed == 0)
@@ -84,7 +86,7 @@ namespace Dornezo.Windows.Controls.GIF
         static ImageGIF()
         {
             SpeedProperty = DependencyProperty.Register("Speed", typeof(double), typeof(ImageGIF));
-            PathProperty = DependencyProperty.Register("Path", typeof(Uri), typeof(ImageGIF));
+            PathProperty = DependencyProperty.Register("Path", typeof(Uri), typeof(ImageGIF), new UIPropertyMetadata(null, PathPropertyChanged));
             // ChangingFrameIndex runs on every effective change of FrameIndex, whether it comes
             // from the animation or from a direct set.
             FrameIndexProperty = DependencyProperty.Register("FrameIndex", typeof(int), typeof(ImageGIF), new UIPropertyMetadata(0, ChangingFrameIndex));
@@ -106,6 +108,15 @@ namespace Dornezo.Windows.Controls.GIF
             {
                 ((ImageGIF)sender).StopAnimation();
             }
+        }
+
+        private static void PathPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+        {
+            // A Path that comes after IsRunning, as it may in markup, starts the playback that
+            // IsRunning asked for.
+            var tempImage = (ImageGIF)sender;
+            if (tempImage.IsRunning && !tempImage._isInitialized)
+                tempImage.StartAnimation();
         }
 
         private static void ChangingFrameIndex(DependencyObject obj, DependencyPropertyChangedEventArgs ev)
@@ -141,8 +152,9 @@ namespace Dornezo.Windows.Controls.GIF
         {
             if (!_isInitialized)
                 Initialize();
-            // Replaces any animation already on FrameIndex, and since From is 0, a repeated start
-            // begins again at the first frame.
+            // Replaces any animation already on FrameIndex (while no GIF is decoded, _animation is
+            // null and this only removes it), and since From is 0, a repeated start begins again at
+            // the first frame.
             BeginAnimation(FrameIndexProperty, _animation);
         }
 

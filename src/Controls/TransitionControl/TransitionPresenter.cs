@@ -279,9 +279,10 @@ namespace Dornezo.Windows.Controls.TransitionControl
 
 		private void OnContentChanging(DependencyPropertyChangedEventArgs e)
 		{
-			// Kept for the TransitionContext and cleared in StartAnimation. Before the presenter
-			// is loaded no animation is prepared, so the first content simply appears.
-			this.OldContent = e.OldValue;
+			// Kept for the TransitionContext and cleared in StartAnimation; a template change keeps
+			// the content. Before the presenter is loaded no animation is prepared, so the first
+			// content simply appears.
+			this.OldContent = e.Property == TransitionPresenter.CurrentContentTemplateProperty ? this.Content : e.OldValue;
 			if (this.IsLoaded)
 			{
 				this.PrepareAnimation();
