@@ -1,19 +1,3 @@
-using System;
-using System.Windows.Controls;
-using System.Windows;
-using System.Windows.Controls.Primitives;
-using System.Windows.Markup;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
-using System.Windows.Automation.Peers;
-using System.Windows.Automation;
-using System.Windows.Interop;
-using System.Windows.Annotations;
-using System.Windows.Input.StylusPlugIns;
-using System.Net.Sockets;
-using System.Security.AccessControl;
-using System.Security.Principal;
-
 namespace Dornezo.Windows {
 	/// <summary>
 	/// Class Handlers.

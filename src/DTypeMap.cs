@@ -13,7 +13,7 @@ namespace Dornezo.Windows
         private object[] entries;
         private int entriesCount;
         private Dictionary<DependencyObjectType, object> overflow;
-        private ItemStructList<DependencyObjectType> ie;
+        private ItemStructList<DependencyObjectType> activeDTypes;
  
         public DTypeMap(int entryCount)
         {
@@ -24,8 +24,8 @@ namespace Dornezo.Windows
  
         public ItemStructList<DependencyObjectType> ActiveDTypes
         {
-            get { return ie; }
-            private set { ie = value; }
+            get { return activeDTypes; }
+            private set { activeDTypes = value; }
         }
  
         public object this[DependencyObjectType dependencyType]
@@ -60,7 +60,7 @@ namespace Dornezo.Windows
                     overflow[dependencyType] = value;
                 }
                 // This runs for both storage paths, and also when the value written is null.
-                ie.Add(dependencyType);
+                activeDTypes.Add(dependencyType);
             }
         }
  
@@ -74,7 +74,7 @@ namespace Dornezo.Windows
             {
                 ActiveDTypes.List[i] = default(DependencyObjectType);
             }
-            ie.Count = 0;
+            activeDTypes.Count = 0;
             if (overflow != null)
             {
                 overflow.Clear();                            
