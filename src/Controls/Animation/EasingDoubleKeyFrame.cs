@@ -9,7 +9,7 @@ namespace Dornezo.Windows.Controls.Animation
 {
     internal class EasingDoubleKeyFrame : DoubleKeyFrame
     {
-        internal static readonly DependencyProperty EasingFunctionProperty = DependencyProperty.Register("EasingFunction", typeof(IEasingFunction), typeof(EasingDoubleKeyFrame), (PropertyMetadata)null);
+        internal static readonly DependencyProperty EasingFunctionProperty = DependencyProperty.Register("EasingFunction", typeof(IEasingFunction), typeof(EasingDoubleKeyFrame), null);
 
         internal IEasingFunction EasingFunction
         {
@@ -19,7 +19,7 @@ namespace Dornezo.Windows.Controls.Animation
             }
             set
             {
-                this.SetValue(EasingFunctionProperty, (object)value);
+                this.SetValue(EasingFunctionProperty, value);
             }
         }
 
@@ -28,7 +28,7 @@ namespace Dornezo.Windows.Controls.Animation
         /// </summary>
         protected override Freezable CreateInstanceCore()
         {
-            return (Freezable)new EasingDoubleKeyFrame();
+            return new EasingDoubleKeyFrame();
         }
 
         protected override double InterpolateValueCore(double baseValue, double keyFrameProgress)

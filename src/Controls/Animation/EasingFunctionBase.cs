@@ -24,7 +24,7 @@ namespace Dornezo.Windows.Controls.Animation
         /// <summary>
         /// With null metadata, WPF defaults the property to the enum's zero value.
         /// </summary>
-        public static readonly DependencyProperty EasingModeProperty = DependencyProperty.Register("EasingMode", typeof(EasingMode), typeof(EasingFunctionBase), (PropertyMetadata)null);
+        public static readonly DependencyProperty EasingModeProperty = DependencyProperty.Register("EasingMode", typeof(EasingMode), typeof(EasingFunctionBase), null);
 
         protected EasingFunctionBase()
         {

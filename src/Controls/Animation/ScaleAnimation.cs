@@ -11,8 +11,8 @@ namespace Dornezo.Windows.Controls.Animation
 {
     public class ScaleAnimation : OrientedAnimation
     {
-        private double bs;
-        private double bt;
+        private double maxScale;
+        private double minScale;
 
         public ScaleAnimation()
         {
@@ -21,39 +21,37 @@ namespace Dornezo.Windows.Controls.Animation
             MaxScale = 1.0;
         }
 
-        public double MaxScale { get { return bs; } set { bs = value; } }
-        public double MinScale { get { return bt; } set { bt = value; } }
+        public double MaxScale { get { return maxScale; } set { maxScale = value; } }
+        public double MinScale { get { return minScale; } set { minScale = value; } }
 
         protected override Storyboard CreateAnimationOverride(FrameworkElement control, FrameworkElement target)
         {
-            // MinScale and MaxScale are passed in swapped order here and on the next line, and
-            // both results feed the ScaleX and ScaleY calls alike.
-            var scaleX = GetValueDependingOnDirection(MinScale, MaxScale);
-            var scaleY = GetValueDependingOnDirection(MaxScale, MinScale);
+            // In scales from MinScale to MaxScale and Out from MaxScale to MinScale, alike on both
+            // axes.
+            var fromScale = GetValueDependingOnDirection(MinScale, MaxScale);
+            var toScale = GetValueDependingOnDirection(MaxScale, MinScale);
             // A 0.5, 0.5 origin makes WPF scale around the element's middle instead of its
             // top-left corner.
             target.RenderTransformOrigin = new Point(0.5, 0.5);
 
-            var storyboard = AnimationExtensions.Create().Animate(target)
+            return AnimationExtensions.Create().Animate(target)
                 .EnsureDefaultTransforms()
-                .ScaleX(0, scaleX, 0, scaleY)
-                .ScaleY(0, scaleX, 0, scaleY)
+                .ScaleX(0, fromScale, 0, toScale)
+                .ScaleY(0, fromScale, 0, toScale)
                 .AdjustSpeed()
                 .Instance;
-
-            return storyboard;
         }
         protected override void UpdateAnimationOverride(FrameworkElement control, Storyboard storyboard, FrameworkElement target, params object[] args)
         {
-            var scaleX = GetValueDependingOnDirection(MinScale, MaxScale);
-            var scaleY = GetValueDependingOnDirection(MaxScale, MinScale);
+            var fromScale = GetValueDependingOnDirection(MinScale, MaxScale);
+            var toScale = GetValueDependingOnDirection(MaxScale, MinScale);
             double seconds = RadAnimation.GetDurationSecondsForLength(100);
 
             AnimationExtensions.Update(storyboard).Animate(target)
                 .EnsureDefaultTransforms()
-                .ScaleX(0, scaleX, seconds, scaleY)
+                .ScaleX(0, fromScale, seconds, toScale)
                 .Easings(Easing)
-                .ScaleY(0, scaleX, seconds, scaleY)
+                .ScaleY(0, fromScale, seconds, toScale)
                 .Easings(Easing)
                 .AdjustSpeed();
         }
