@@ -14,7 +14,6 @@ namespace Dornezo.Windows.Controls
     [TemplatePart(Name = ContentPresenterPartName, Type = typeof(TransitionPresenter))]
     public class PacTransitionControl : ContentControl
     {
-        #region New Code
         public static readonly DependencyProperty IsTransitionIdleProperty;
 
         public static readonly DependencyProperty EasingProperty =
@@ -209,6 +208,5 @@ namespace Dornezo.Windows.Controls
         {
             base.OnInitialized(e);
         }
-        #endregion
     }
 }

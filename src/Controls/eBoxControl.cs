@@ -4,7 +4,6 @@
 using System.Windows;
 using Dornezo.Windows;
 using System.Windows.Controls;
-using System.Windows.Automation.Peers;
 
 namespace Dornezo.Windows.Controls
 {

@@ -70,7 +70,6 @@ namespace Dornezo.Windows.Controls.GIF
             if (Speed == 0)
                 Speed = 1000;            
             _gifDecoder = new GifBitmapDecoder(gifStream.Stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
-            int numberOfFrames = (int)(((_gifDecoder.Frames.Count / 10.0) - (_gifDecoder.Frames.Count / 10)) * 1000);
             var duration = new Duration(TimeSpan.FromMilliseconds(Speed));
             // Runs from frame 0 to the last index in Speed milliseconds. For example, 10 frames
             // with Speed 1000 gives indexes 0 to 9 across one second, so each frame shows for

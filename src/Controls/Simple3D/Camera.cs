@@ -20,7 +20,7 @@ namespace Dornezo.Windows.Controls.Simple3D
         }
         #endregion
 
-        #region Add new Property on Camera
+        #region Properties
         public Matrix3D Transformation { get; set; }
         public double Fov { get; set; }
         public double Scale { get; set; }

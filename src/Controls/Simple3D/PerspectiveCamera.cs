@@ -38,9 +38,6 @@ namespace Dornezo.Windows.Controls.Simple3D
             m.OffsetX = -pointOfView.XPosition;
             m.OffsetY = -pointOfView.YPosition;
             m.OffsetZ = -pointOfView.ZPosition;
-            
-            var M = (lookAtPoint.XPosition + worldUpVector.ZPosition) * 0;
-            m.OffsetX += M;
 
             return m;
         }

@@ -15,7 +15,7 @@ namespace Dornezo.Windows.Controls.Simple3D
         }
         #endregion
 
-        #region Add new Property For Point in 3D
+        #region Properties
         public double XPosition { get; set; }
         public double YPosition { get; set; }
         public double ZPosition { get; set; }

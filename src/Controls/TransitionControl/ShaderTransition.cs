@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics.Contracts;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;

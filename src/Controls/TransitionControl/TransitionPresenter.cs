@@ -190,10 +190,10 @@ namespace Dornezo.Windows.Controls.TransitionControl
 		{
 			if (this.transitionState != TransitionStates.Prepared && this.transitionState != TransitionStates.Interrupted)
 			{
-				TransitionStates transitionStates = TransitionStates.Prepared;
+				TransitionStates newState = TransitionStates.Prepared;
 				if (this.transitionState == TransitionStates.Playing)
 				{
-					transitionStates = TransitionStates.Interrupted;
+					newState = TransitionStates.Interrupted;
 				}
 				// Without a Host there is nothing to snapshot, so the state stays unchanged and
 				// MeasureOverride starts no transition.
@@ -227,7 +227,7 @@ namespace Dornezo.Windows.Controls.TransitionControl
 				// computed before it.
 				this.StopAnimation();
 				this.MakeOldContentVisible();
-				this.transitionState = transitionStates;
+				this.transitionState = newState;
 			}
 		}
 
@@ -301,7 +301,7 @@ namespace Dornezo.Windows.Controls.TransitionControl
 				{
 					// Any TriggeringTransition handler that sets Cancel skips the animation; in
 					// the Prepared state this is reported as Interrupted.
-					if (this.OnTrigerringTransition())
+					if (this.RaiseTriggeringTransition())
 					{
 						TransitionContext context = new TransitionContext
 						{
@@ -416,7 +416,7 @@ namespace Dornezo.Windows.Controls.TransitionControl
 		/// Returns false when a handler cancelled. A new args object is made for each call, so one
 		/// cancel affects only this transition.
 		/// </summary>
-		private bool OnTrigerringTransition()
+		private bool RaiseTriggeringTransition()
 		{
 			TriggeringTransitionEventArgs triggeringTransitionEventArgs = new TriggeringTransitionEventArgs();
 			this.OnTriggeringTransition(triggeringTransitionEventArgs);
@@ -431,7 +431,7 @@ namespace Dornezo.Windows.Controls.TransitionControl
 		/// </summary>
 		internal void StopAnimation()
 		{
-			bool flag = this.transitionState == TransitionStates.Complete;
+			bool wasComplete = this.transitionState == TransitionStates.Complete;
 			this.transitionState = TransitionStates.Idle;
 			if (this.CurrentTransitionInstance != null)
 			{
@@ -440,7 +440,7 @@ namespace Dornezo.Windows.Controls.TransitionControl
 				this.CurrentTransitionInstance = null;
 				if (this.TransitionStatusChanged != null)
 				{
-					if (flag)
+					if (wasComplete)
 					{
 						this.TransitionStatusChanged(this, TransitionStatusChangedEventArgs.Completed);
 					}

@@ -38,13 +38,12 @@ namespace Dornezo.Windows.Controls.TransitionEffects
 
         protected override TransitionEffect CreateTransitionEffect()
         {
-            // OverBurn and ProgressMap feed the effect's Overburn and ProggressMap properties,
-            // whose names differ from these.
+            // OverBurn feeds the effect's Overburn property, whose name differs in case.
             return new MappedLightTransitionEffect()
             {
                 Color = this.Color,
                 Overburn = this.OverBurn,
-                ProggressMap = this.ProgressMap,
+                ProgressMap = this.ProgressMap,
                 WaveLength = this.WaveLength
             };
         }

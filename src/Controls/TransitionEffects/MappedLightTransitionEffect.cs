@@ -2,7 +2,7 @@
  * Reveals the new content in the order given by a progress map (a brush whose brightness says
  * where the change arrives first), lighting the moving front with a colour. Each dependency
  * property is tied to one shader register, in the order they are declared: Color c1, Overburn c2,
- * WaveLength c3, and the map ProggressMap is sampler s2.
+ * WaveLength c3, and the map ProgressMap is sampler s2.
  */
 using System.Windows;
 using System.Windows.Media;
@@ -21,7 +21,7 @@ namespace Dornezo.Windows.Controls.TransitionEffects
 			this.UpdateShaderValue(MappedLightTransitionEffect.ColorProperty);
 			this.UpdateShaderValue(MappedLightTransitionEffect.OverburnProperty);
 			this.UpdateShaderValue(MappedLightTransitionEffect.WaveLengthProperty);
-			this.UpdateShaderValue(MappedLightTransitionEffect.ProggressMapProperty);
+			this.UpdateShaderValue(MappedLightTransitionEffect.ProgressMapProperty);
 		}
 
 		/// <summary>
@@ -58,14 +58,14 @@ namespace Dornezo.Windows.Controls.TransitionEffects
 		public static readonly DependencyProperty WaveLengthProperty = DependencyProperty.Register("WaveLength", typeof(double), typeof(MappedLightTransitionEffect), new PropertyMetadata(1.0, ShaderEffect.PixelShaderConstantCallback(3)));
 
 		/// <summary>
-		/// The progress map (sampler s2). The name keeps the spelling MappedLightTransition uses.
+		/// The progress map (sampler s2).
 		/// </summary>
-		public Brush ProggressMap
+		public Brush ProgressMap
 		{
-			get { return (Brush)this.GetValue(MappedLightTransitionEffect.ProggressMapProperty); }
-			set { this.SetValue(MappedLightTransitionEffect.ProggressMapProperty, value); }
+			get { return (Brush)this.GetValue(MappedLightTransitionEffect.ProgressMapProperty); }
+			set { this.SetValue(MappedLightTransitionEffect.ProgressMapProperty, value); }
 		}
 
-		public static readonly DependencyProperty ProggressMapProperty = ShaderEffect.RegisterPixelShaderSamplerProperty("ProggressMap", typeof(MappedLightTransitionEffect), 2);
+		public static readonly DependencyProperty ProgressMapProperty = ShaderEffect.RegisterPixelShaderSamplerProperty("ProgressMap", typeof(MappedLightTransitionEffect), 2);
 	}
 }

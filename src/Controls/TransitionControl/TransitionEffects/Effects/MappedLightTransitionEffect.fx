@@ -2,7 +2,7 @@
 // (dark parts of the map first, bright parts last; with no map, a diagonal sweep from the top
 // left). The moving front, WaveLength wide in map brightness, blends the two contents and is lit
 // with Color, Overburn times as strongly at its middle.
-// Registers: s0 input (new content), s1 oldSampler (old content), s2 progressMap (ProggressMap),
+// Registers: s0 input (new content), s1 oldSampler (old content), s2 progressMap (ProgressMap),
 //            c0 progress, c1 Color (float4), c2 Overburn, c3 WaveLength.
 
 sampler2D input : register(s0);
