@@ -79,9 +79,8 @@ namespace Dornezo.Windows
                 else
                 {
                     triangles = new List<Media.Media3D.TrianglePrimitive>();
-                    foreach (Media.Media3D.TrianglePrimitive item in bspBuffer)
+                    foreach (Media.Media3D.TrianglePrimitive triangle in bspBuffer)
                     {
-                        Media.Media3D.TrianglePrimitive triangle = item;
                         if (triangle.Visual3D == this)
                         {
                             triangles.Add(triangle);
@@ -91,9 +90,8 @@ namespace Dornezo.Windows
 
                 if (triangles != null)
                 {
-                    foreach (Media.Media3D.TrianglePrimitive item in triangles)
+                    foreach (Media.Media3D.TrianglePrimitive triangle in triangles)
                     {
-                        Media.Media3D.TrianglePrimitive triangle = item;
                         Media.Media3D.GeometryModel3D model = Visual3DModel as Media.Media3D.GeometryModel3D;
                         if (model != null)
                         {

@@ -3,8 +3,6 @@ namespace Dornezo.Windows.Media {
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.ComponentModel;
-	using System.Windows.Documents;
-	using System.Windows.Ink;
 	using System.Windows.Media.Animation;
 
 	/// <summary>

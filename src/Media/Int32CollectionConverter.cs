@@ -1,7 +1,6 @@
 namespace Dornezo.Windows.Media {
 	using System;
 	using System.Windows;
-	using System.Windows.Ink;
 	using System.Windows.Media;
 	using System.Windows.Media.Animation;
 	using System.ComponentModel;
@@ -44,8 +43,7 @@ namespace Dornezo.Windows.Media {
 		public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) {
 			string s = value as string;
 			if( !string.IsNullOrEmpty( s ) ) {
-				Int32Collection collection = Int32Collection.Parse( s );
-				return collection;
+				return Int32Collection.Parse( s );
 			}
 			else {
 				return null;

@@ -221,12 +221,12 @@ namespace Dornezo.Windows.Media.Media3D
                     (Geometry.VertexBuffer.Count != 0) && !rebuildBSP ? Geometry.VertexBuffer : Geometry.Vertices;
                 Matrix3D currentExternalMatrix = Transform == null ? Matrix3D.Identity : Transform.Value;
                 Matrix3D newExternalMatrix = currentExternalMatrix * externalTransform;
-                Matrix3D SecondMatrix = newExternalMatrix;
-                SecondMatrix.Invert();
+                Matrix3D inverseExternalMatrix = newExternalMatrix;
+                inverseExternalMatrix.Invert();
 
                 foreach (Vertex vertex in verticies)
                 {
-                    vertex.Transform(cameraTransform, newExternalMatrix, ndcToScreenTransform, SecondMatrix);
+                    vertex.Transform(cameraTransform, newExternalMatrix, ndcToScreenTransform, inverseExternalMatrix);
                     if (!vertex.IsCulled)
                     {
                         vertex.Material = this.Material;

@@ -8,22 +8,22 @@ namespace Dornezo.Windows.Media.Media3D
         IList<Material>,
         IList
     {
-        private readonly List<Material> transformations;
+        private readonly List<Material> materials;
         public MaterialCollection()
         {
-            transformations = new List<Material>();
+            materials = new List<Material>();
         }
         public MaterialCollection(int capacity)
         {
-            transformations = new List<Material>(capacity);
+            materials = new List<Material>(capacity);
         }
         public MaterialCollection(IEnumerable<Material> collection)
         {
-            transformations = new List<Material>(collection);
+            materials = new List<Material>(collection);
         }
         public int Count
         {
-            get { return (transformations.Count); }
+            get { return (materials.Count); }
         }
         public bool IsFixedSize
         {
@@ -43,20 +43,20 @@ namespace Dornezo.Windows.Media.Media3D
         }
         public object SyncRoot
         {
-            get { return (transformations); }
+            get { return (materials); }
         }
         public Material this[int index]
         {
-            get { return (transformations[index]); }
+            get { return (materials[index]); }
             set 
             { 
-                transformations[index] = value;
+                materials[index] = value;
                 OnChanged();
             }
         }
         object IList.this[int index]
         {
-            get { return (transformations[index]); }
+            get { return (materials[index]); }
             set
             {
                 Material material = value as Material;
@@ -68,7 +68,7 @@ namespace Dornezo.Windows.Media.Media3D
         }
         public void Add(Material item)
         {
-            transformations.Add(item);
+            materials.Add(item);
             OnChanged();
         }
         public int Add(object value)
@@ -78,18 +78,18 @@ namespace Dornezo.Windows.Media.Media3D
             if (material != null)
             {
                 Add(material);
-                index = transformations.Count - 1;
+                index = materials.Count - 1;
             }
             return (index);
         }
         public void Clear()
         {
-            transformations.Clear();
+            materials.Clear();
             OnChanged();
         }
         public bool Contains(Material item)
         {
-            return (transformations.Contains(item));
+            return (materials.Contains(item));
         }
         public bool Contains(object value)
         {
@@ -103,19 +103,19 @@ namespace Dornezo.Windows.Media.Media3D
         }
         public void CopyTo(Material[] array, int arrayIndex)
         {
-            transformations.CopyTo(array, arrayIndex);
+            materials.CopyTo(array, arrayIndex);
         }
         public void CopyTo(System.Array array, int index)
         {
-            ((ICollection)transformations).CopyTo(array, index);
+            ((ICollection)materials).CopyTo(array, index);
         }
         public IEnumerator<Material> GetEnumerator()
         {
-            return (transformations.GetEnumerator());
+            return (materials.GetEnumerator());
         }
         public int IndexOf(Material item)
         {
-            return (transformations.IndexOf(item));
+            return (materials.IndexOf(item));
         }
         public int IndexOf(object value)
         {
@@ -129,7 +129,7 @@ namespace Dornezo.Windows.Media.Media3D
         }
         public void Insert(int index, Material item)
         {
-            transformations.Insert(index, item);
+            materials.Insert(index, item);
             OnChanged();
         }
         public void Insert(int index, object value)
@@ -142,7 +142,7 @@ namespace Dornezo.Windows.Media.Media3D
         }
         public bool Remove(Material item)
         {
-            bool removed = transformations.Remove(item);
+            bool removed = materials.Remove(item);
             if (removed)
             {
                 OnChanged();
@@ -159,12 +159,12 @@ namespace Dornezo.Windows.Media.Media3D
         }
         public void RemoveAt(int index)
         {
-            transformations.RemoveAt(index);
+            materials.RemoveAt(index);
             OnChanged();
         }
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((transformations as IEnumerable).GetEnumerator());
+            return ((materials as IEnumerable).GetEnumerator());
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Dornezo.Windows.Media.Media3D
             "Children",
             typeof(MaterialCollection),
             typeof(MaterialGroup),
-            new PropertyMetadata((PropertyChangedCallback)null, new PropertyChangedCallback(ChildrenChangedHandler)));
+            new PropertyMetadata(null, new PropertyChangedCallback(ChildrenChangedHandler)));
 
         [Description("Gets or sets a collection of Transform3D objects. This is a dependency property.")]
         public MaterialCollection Children
@@ -76,16 +76,16 @@ namespace Dornezo.Windows.Media.Media3D
             MaterialGroup materialGroup = source as MaterialGroup;
             if (materialGroup != null)
             {
-                MaterialCollection oldTransforms = eventArgs.OldValue as MaterialCollection;
-                if (oldTransforms != null)
+                MaterialCollection oldMaterials = eventArgs.OldValue as MaterialCollection;
+                if (oldMaterials != null)
                 {
-                    oldTransforms.Changed -= new EventHandler(materialGroup.ChildrenCollectionChanged);
+                    oldMaterials.Changed -= new EventHandler(materialGroup.ChildrenCollectionChanged);
                 }
 
-                MaterialCollection newTransforms = eventArgs.NewValue as MaterialCollection;
-                if (newTransforms != null)
+                MaterialCollection newMaterials = eventArgs.NewValue as MaterialCollection;
+                if (newMaterials != null)
                 {
-                    newTransforms.Changed += new EventHandler(materialGroup.ChildrenCollectionChanged);
+                    newMaterials.Changed += new EventHandler(materialGroup.ChildrenCollectionChanged);
                 }
             }
             Freezable.PropertyChangedHandler(source, eventArgs);

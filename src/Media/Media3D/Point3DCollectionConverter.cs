@@ -40,8 +40,7 @@ namespace Dornezo.Windows.Media.Media3D {
 		public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) {
 			string s = value as string;
 			if( !string.IsNullOrEmpty( s ) ) {
-				Point3DCollection collection = Point3DCollection.Parse( s );
-				return collection;
+				return Point3DCollection.Parse( s );
 			}
 			else {
 				return null;

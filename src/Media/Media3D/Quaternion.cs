@@ -349,11 +349,10 @@ namespace Dornezo.Windows.Media.Media3D
             double length = length1 * Math.Pow(length2 / length1, t);
 
             // Interpolate
-            Quaternion tcq = new Quaternion((from.X * angFrom + to.X * angTo) * length,
-                                            (from.Y * angFrom + to.Y * angTo) * length,
-                                            (from.Z * angFrom + to.Z * angTo) * length,
-                                            (from.W * angFrom + to.W * angTo) * length);
-            return tcq;
+            return new Quaternion((from.X * angFrom + to.X * angTo) * length,
+                                  (from.Y * angFrom + to.Y * angTo) * length,
+                                  (from.Z * angFrom + to.Z * angTo) * length,
+                                  (from.W * angFrom + to.W * angTo) * length);
         }
 
         public static Quaternion Subtract(Quaternion left, Quaternion right)

@@ -354,11 +354,9 @@ namespace Dornezo.Windows.Media.Media3D
 
             Point3D rect2P2 = new Point3D(rect.X + rect.SizeX, rect.Y + rect.SizeY, rect.Z + rect.SizeZ);
 
-            bool result = (rect1P1.X <= rect2P2.X) && (rect1P2.X >= rect2P1.X) &&
-                          (rect1P1.Y <= rect2P2.Y) && (rect1P2.Y >= rect2P1.Y) &&
-                          (rect1P1.Z <= rect2P2.Z) && (rect1P2.Z >= rect2P1.Z);
-
-            return result;
+            return (rect1P1.X <= rect2P2.X) && (rect1P2.X >= rect2P1.X) &&
+                   (rect1P1.Y <= rect2P2.Y) && (rect1P2.Y >= rect2P1.Y) &&
+                   (rect1P1.Z <= rect2P2.Z) && (rect1P2.Z >= rect2P1.Z);
         }
 
         public void Offset(Vector3D offsetVector)
@@ -376,8 +374,7 @@ namespace Dornezo.Windows.Media.Media3D
         {
             NumberFormatInfo info = provider.GetFormat(typeof(NumberFormatInfo)) as NumberFormatInfo;
             string separator = info != null && info.NumberDecimalSeparator == "," ? ";" : ",";
-            string result = location.ToString(provider) + separator + size.ToString(provider);
-            return result;
+            return location.ToString(provider) + separator + size.ToString(provider);
         }
 
         public void Union(Point3D point)

@@ -31,7 +31,7 @@ namespace Dornezo.Windows.Media.Media3D {
 		[Description( "Identifies the Rotation dependency property." )]
 		public static readonly DependencyProperty RotationProperty
 			= Freezable.Register( "Rotation", typeof( Rotation3D ), typeof( RotateTransform3D ),
-				new PropertyMetadata( (object) null, CenterRotationChangedHandler ) );
+				new PropertyMetadata( null, CenterRotationChangedHandler ) );
 		[Description( "Gets or sets the X coordinate of the Point3D about which to rotate. This is a dependency property." )]
 		public double CenterX {
 			get {

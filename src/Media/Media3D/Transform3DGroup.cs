@@ -20,7 +20,7 @@ namespace Dornezo.Windows.Media.Media3D {
 		[Description( "Identifies the Children dependency property." )]
 		public static readonly DependencyProperty ChildrenProperty
 			= Freezable.Register( "Children", typeof( Transform3DCollection ), typeof( Transform3DGroup ),
-				new PropertyMetadata( (object) null, ChildrenChangedHandler ) );
+				new PropertyMetadata( null, ChildrenChangedHandler ) );
 		[Description( "Gets or sets a collection of Transform3D objects. This is a dependency property." )]
 		public Transform3DCollection Children {
 			get {

@@ -40,8 +40,7 @@ namespace Dornezo.Windows.Media.Media3D {
 		public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) {
 			string s = value as string;
 			if( !string.IsNullOrEmpty( s ) ) {
-				Vector3DCollection collection = Vector3DCollection.Parse( s );
-				return collection;
+				return Vector3DCollection.Parse( s );
 			}
 			else {
 				return null;

@@ -9,8 +9,6 @@ namespace Dornezo.Windows.Media.Media3D {
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Controls.Primitives;
-	using System.Windows.Documents;
-	using System.Windows.Ink;
 	using System.Windows.Media;
 	using System.Windows.Media.Animation;
 	using Dornezo.Windows.Media.Media3D.BSPTree;
@@ -152,11 +150,9 @@ namespace Dornezo.Windows.Media.Media3D {
 			if( target == null ) {
 
 				// Try searching by the Name property of the current visual
-				Visual3D current3D;
 				foreach( Visual3D visual3D in this.Children ) {
-					current3D = visual3D as Visual3D;
-					if( current3D.Name == name ) {
-						target = current3D;
+					if( visual3D.Name == name ) {
+						target = visual3D;
 						break;
 					}
 				}
@@ -164,8 +160,7 @@ namespace Dornezo.Windows.Media.Media3D {
 				// Try searching by the Name property of the children
 				if( target == null ) {
 					foreach( Visual3D visual3D in this.Children ) {
-						current3D = visual3D as Visual3D;
-						target = current3D.FindName( name );
+						target = visual3D.FindName( name );
 						if( target != null ) {
 							break;
 						}
@@ -191,8 +186,7 @@ namespace Dornezo.Windows.Media.Media3D {
 		/// <returns>NDC to screen matrix transformation.</returns>
 		internal static Matrix3D ConvertNDCToScreenCoordinates( Size desiredSize ) {
 			double factor = 1;
-			Matrix3D ndcToScreenTransform = new Matrix3D( desiredSize.Width / 2, 0, 0, 0, 0, -desiredSize.Height / 2, 0, 0, 0, 0, factor / 2, 0, desiredSize.Width / 2, desiredSize.Height / 2, factor / 2, 1 );
-			return ndcToScreenTransform;
+			return new Matrix3D( desiredSize.Width / 2, 0, 0, 0, 0, -desiredSize.Height / 2, 0, 0, 0, 0, factor / 2, 0, desiredSize.Width / 2, desiredSize.Height / 2, factor / 2, 1 );
 		}
 
 		/// <summary>
@@ -351,9 +345,7 @@ namespace Dornezo.Windows.Media.Media3D {
 				List<TrianglePrimitive> triangles = this.GetTriangles(eye);
 
 				// Put facet fills in viewport, in previously calculated order
-				TrianglePrimitive triangle;
-				foreach( TrianglePrimitive item in triangles ) {
-					triangle = item;
+				foreach( TrianglePrimitive triangle in triangles ) {
 					if( !triangle.IsCulled ) {
 						if( triangle.VisualList == null ) {
 							canvas.Children.Add( triangle.Visual );
@@ -387,8 +379,7 @@ namespace Dornezo.Windows.Media.Media3D {
 
 					// Test center ray
 					isValid = true;
-					foreach( TrianglePrimitive item in triangles ) {
-						triangle = item;
+					foreach( TrianglePrimitive triangle in triangles ) {
 						if( triangle.IntersectRay( centerRay ) ) {
 							isValid = false;
 							break;
@@ -418,21 +409,21 @@ namespace Dornezo.Windows.Media.Media3D {
 		///    </param>
 		[Description( "Camera property changed callback." )]
 		private static void CameraChangedHandler( DependencyObject source, DependencyPropertyChangedEventArgs eventArgs ) {
-			Viewport3D that = source as Viewport3D;
-			if( that != null ) {
-				Camera current = eventArgs.OldValue as Camera;
-				if( current != null ) {
-					current.Viewport = null;
-					current.Changed -= that.CameraChanged;
+			Viewport3D viewport = source as Viewport3D;
+			if( viewport != null ) {
+				Camera oldCamera = eventArgs.OldValue as Camera;
+				if( oldCamera != null ) {
+					oldCamera.Viewport = null;
+					oldCamera.Changed -= viewport.CameraChanged;
 				}
 
-				Camera newValue = eventArgs.NewValue as Camera;
-				if( newValue != null ) {
-					newValue.Viewport = that;
-					newValue.Changed += that.CameraChanged;
+				Camera newCamera = eventArgs.NewValue as Camera;
+				if( newCamera != null ) {
+					newCamera.Viewport = viewport;
+					newCamera.Changed += viewport.CameraChanged;
 				}
 
-				that.CameraChanged( that, System.EventArgs.Empty );
+				viewport.CameraChanged( viewport, System.EventArgs.Empty );
 			}
 			PropertyChangedHandler( source, eventArgs );
 		}

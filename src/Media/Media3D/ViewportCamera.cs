@@ -49,7 +49,7 @@ namespace Dornezo.Windows.Media.Media3D
             typeof(double),
             typeof(ViewportCamera),
             new PropertyMetadata(
-              (double)1.0,
+              1.0,
               new PropertyChangedCallback(ProjectionCamera.CameraPropertyChangedHandler)));
 
         /// <summary>
@@ -82,23 +82,23 @@ namespace Dornezo.Windows.Media.Media3D
         {
             get
             {
-                double fieldOfView = (Math.PI * this.FieldOfView) / 360d;
-                double cos = 1d / Math.Tan(fieldOfView);
-                double cos2 = cos;
+                double halfAngle = (Math.PI * this.FieldOfView) / 360d;
+                double xScale = 1d / Math.Tan(halfAngle);
+                double yScale = xScale;
                 if (this.ViewportWidth < this.ViewportHeight)
                 {
-                    cos2 *= this.ViewportWidth / this.ViewportHeight;
+                    yScale *= this.ViewportWidth / this.ViewportHeight;
                 }
                 else
                 {
-                    cos *= this.ViewportHeight / this.ViewportWidth;
+                    xScale *= this.ViewportHeight / this.ViewportWidth;
                 }
 
                 double zScale = double.IsPositiveInfinity(this.FarPlaneDistance) ? -1d : (this.FarPlaneDistance / (this.NearPlaneDistance - this.FarPlaneDistance));
                 double zOffset = this.NearPlaneDistance * zScale;
                 return new Matrix3D(
-                  cos, 0d, 0d, 0d,
-                  0d, cos2, 0d, 0d,
+                  xScale, 0d, 0d, 0d,
+                  0d, yScale, 0d, 0d,
                   0d, 0d, zScale, -1d,
                   0d, 0d, zOffset, 0d);
             }
@@ -114,7 +114,7 @@ namespace Dornezo.Windows.Media.Media3D
         {
             get
             {
-                return (this.Viewport != null) ? (double)this.Viewport.ActualWidth : 1.0;
+                return (this.Viewport != null) ? this.Viewport.ActualWidth : 1.0;
             }
         }
 
@@ -128,7 +128,7 @@ namespace Dornezo.Windows.Media.Media3D
         {
             get
             {
-                return (this.Viewport != null) ? (double)this.Viewport.ActualHeight : 1.0;
+                return (this.Viewport != null) ? this.Viewport.ActualHeight : 1.0;
             }
         }
 

@@ -3,7 +3,6 @@ namespace Dornezo.Windows.Media.Media3D {
 	using System.Collections.ObjectModel;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Ink;
 	using System.Windows.Media;
 	using System.Windows.Media.Animation;
 
