@@ -67,10 +67,10 @@ namespace Dornezo.Windows.Controls
                 // Create a token that will be displayed inline inside the rich textbox
                 var tokenContainer = CreateTokenContainer(inputText, token);
 
-                var tokenExists = paragraph.Inlines.Where(x => ((x as InlineUIContainer) != null && (x as InlineUIContainer).Child != null) &&
+                var matchingTokenCount = paragraph.Inlines.Where(x => ((x as InlineUIContainer) != null && (x as InlineUIContainer).Child != null) &&
                     ((x as InlineUIContainer).Child as ContentPresenter) != null && ((x as InlineUIContainer).Child as ContentPresenter).Content.ToString() == token.ToString()).Count();
 
-                if (tokenExists == 0)
+                if (matchingTokenCount == 0)
                 paragraph.Inlines.InsertBefore(inline, tokenContainer);
 
                 //Optional: If the inline only contains the input text then remove the inline
